@@ -1,0 +1,15 @@
+using System.Windows.Forms.DataVisualization.Charting;
+using BeldaRia.ControlPanel.Win.Nodes;
+
+namespace BeldaRia.ControlPanel.Win.Models
+{
+    /// <summary>
+    /// Describes one sampled metric on one instance.
+    /// </summary>
+    public class MetricInstance
+    {
+        public string MetricName { get; set; }
+        public string InstanceName { get; set; }
+        public int SamplingFrequency { get; set; }
+    }
+}

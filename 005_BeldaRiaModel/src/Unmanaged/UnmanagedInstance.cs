@@ -1,0 +1,12 @@
+namespace BeldaRia.Model.Unmanaged
+{
+	/// <summary>
+	/// Has no members in this model.
+	/// </summary>
+	public class UnmanagedInstance
+	{
+		public UnmanagedInstance()
+		{
+		}
+	}
+}
