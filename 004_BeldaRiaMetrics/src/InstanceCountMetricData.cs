@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.WindowsAzure.Diagnostics;
 using BeldaRia.Model.Metrics;
-using Microsoft.WindowsAzure.Diagnostics.Infrastructure;
 using System.Collections.Concurrent;
 using BeldaRia.Model.Logging;
 

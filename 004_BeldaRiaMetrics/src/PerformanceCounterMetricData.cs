@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.WindowsAzure.Diagnostics;
 using BeldaRia.Model.Metrics;
 using BeldaRia.Model.Logging;
-using Microsoft.WindowsAzure.Diagnostics.Infrastructure;
 using System.Collections.Concurrent;
 
 namespace BeldaRia.Metrics

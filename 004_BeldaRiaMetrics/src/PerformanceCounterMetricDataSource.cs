@@ -8,7 +8,6 @@ using BeldaRia.Model.Metrics;
 using BeldaRia.Model;
 using System.Data.Services.Client;
 using BeldaRia.Model.Logging;
-using Microsoft.WindowsAzure.Diagnostics.Infrastructure;
 using System.Collections.Concurrent;
 
 

@@ -6,7 +6,6 @@ namespace BeldaRia.Model {
     using System.Linq;
     using System.Xml.Serialization;
     using Microsoft.WindowsAzure.StorageClient;
-    using BeldaRia.Core.Data.Services;
 
     /// <summary>
     /// There are no comments for RolesModelEntities in the schema.

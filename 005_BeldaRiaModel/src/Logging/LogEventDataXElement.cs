@@ -2,7 +2,6 @@ using System;
 using System.Xml.Linq;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using BeldaRia.Model.Configuration;
 
 namespace BeldaRia.Model.Logging
 {

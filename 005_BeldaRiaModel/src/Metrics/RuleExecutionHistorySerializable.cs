@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using BeldaRia.Model.Portal;
 
 namespace BeldaRia.Model.Metrics
 {

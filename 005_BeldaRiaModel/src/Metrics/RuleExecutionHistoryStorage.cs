@@ -1,6 +1,5 @@
 using System;
 using Microsoft.WindowsAzure.StorageClient;
-using BeldaRia.Model.Portal;
 using BeldaRia.Core;
 
 namespace BeldaRia.Model.Metrics

@@ -1,0 +1,46 @@
+#!/bin/bash
+# Starts (or stops) the hosts the programs talk to, all on loopback: Azurite for Azure Storage,
+# with the sample storage account. Usage: stubs/hosts.sh start|stop
+set -e
+here="$(cd "$(dirname "$0")" && pwd)"
+state="$here/../.hosts"
+# The storage account of the sample data: its name and key, as the Service Management stand-in
+# hands them out.
+export AZURITE_ACCOUNTS="beldariastore:QmVsZGFSaWEgc2FtcGxlIHN0b3JhZ2UgYWNjb3VudCBrZXksIHNlcnZlZCBieSBBenVyaXRlIG9uIGxvb3BiYWNrLg=="
+
+wait_port() {
+    for i in $(seq 1 120); do
+        if (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; then return 0; fi
+        sleep 0.5
+    done
+    echo "hosts: nothing answers on port $1" >&2
+    return 1
+}
+
+stop() {
+    if [ -d "$state" ]; then
+        for pid in "$state"/*.pid; do
+            [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null || true
+            rm -f "$pid"
+        done
+    fi
+}
+
+case "$1" in
+    start)
+        stop
+        mkdir -p "$state/azurite"
+        [ -x "$here/node_modules/.bin/azurite" ] || (cd "$here" && npm ci --no-audit --no-fund >/dev/null)
+        "$here/node_modules/.bin/azurite" --silent --skipApiVersionCheck --loose --location "$state/azurite" \
+            --blobHost 127.0.0.1 --queueHost 127.0.0.1 --tableHost 127.0.0.1 > "$state/azurite.log" 2>&1 &
+        echo $! > "$state/azurite.pid"
+        wait_port 10000; wait_port 10001; wait_port 10002
+        ;;
+    stop)
+        stop
+        ;;
+    *)
+        echo "usage: $0 start|stop" >&2
+        exit 2
+        ;;
+esac
