@@ -5,9 +5,9 @@ set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 
-if ! command -v mono >/dev/null || ! command -v mono-service >/dev/null || ! command -v xvfb-run >/dev/null; then
+if ! command -v mono-service >/dev/null || ! command -v mcs >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v openssl >/dev/null; then
     apt-get update -qq
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete xvfb xauth >/dev/null
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete xvfb xauth openssl >/dev/null
 fi
 (cd stubs && npm ci --no-audit --no-fund >/dev/null)
 

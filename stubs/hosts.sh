@@ -1,6 +1,8 @@
 #!/bin/bash
-# Starts (or stops) the hosts the programs talk to, all on loopback: Azurite for Azure Storage,
-# with the sample storage account. Usage: stubs/hosts.sh start|stop
+# Starts (or stops) the hosts the programs talk to, all on loopback, with the sample data (copied
+# into .hosts/ on each start): Azurite for Azure Storage, and the Service Management stand-in on
+# port 10010. It also puts the sample management certificate into Mono's store. The stand-ins must
+# be built first (dotnet build BeldaRia.sln). Usage: stubs/hosts.sh start|stop
 set -e
 here="$(cd "$(dirname "$0")" && pwd)"
 state="$here/../.hosts"
@@ -35,6 +37,11 @@ case "$1" in
             --blobHost 127.0.0.1 --queueHost 127.0.0.1 --tableHost 127.0.0.1 > "$state/azurite.log" 2>&1 &
         echo $! > "$state/azurite.pid"
         wait_port 10000; wait_port 10001; wait_port 10002
+        "$here/Certificate/certificate.sh" >/dev/null
+        cp "$here/data/ServiceManagement.xml" "$state/ServiceManagement.xml"
+        mono "$here/../bin/ServiceManagementStandIn.exe" http://127.0.0.1:10010/ "$state/ServiceManagement.xml" > "$state/servicemanagement.log" 2>&1 &
+        echo $! > "$state/servicemanagement.pid"
+        wait_port 10010
         ;;
     stop)
         stop
