@@ -1,14 +1,15 @@
 #!/bin/bash
 # Starts (or stops) the hosts the programs talk to, all on loopback, with the sample data (copied
-# into .hosts/ on each start): Azurite for Azure Storage, and the Service Management stand-in on
-# port 10010. It also puts the sample management certificate into Mono's store. The stand-ins must
-# be built first (dotnet build BeldaRia.sln). Usage: stubs/hosts.sh start|stop
+# into .hosts/ on each start): Azurite for Azure Storage, the Service Management stand-in on
+# port 10010 and the control panel service stand-in on port 10020. It also puts the sample
+# management certificate into Mono's store. The stand-ins must be built first
+# (dotnet build BeldaRia.sln). Usage: stubs/hosts.sh start|stop
 set -e
 here="$(cd "$(dirname "$0")" && pwd)"
 state="$here/../.hosts"
-# The storage account of the sample data: its name and key, as the Service Management stand-in
-# hands them out.
-export AZURITE_ACCOUNTS="beldariastore:QmVsZGFSaWEgc2FtcGxlIHN0b3JhZ2UgYWNjb3VudCBrZXksIHNlcnZlZCBieSBBenVyaXRlIG9uIGxvb3BiYWNrLg=="
+# The storage accounts: the sample customer's (its name and key as the Service Management stand-in
+# hands them out) and the control panel service's own.
+export AZURITE_ACCOUNTS="beldariastore:QmVsZGFSaWEgc2FtcGxlIHN0b3JhZ2UgYWNjb3VudCBrZXksIHNlcnZlZCBieSBBenVyaXRlIG9uIGxvb3BiYWNrLg==;beldariaservice:QmVsZGFSaWEgc2VydmljZSBzdG9yYWdlIGtleSwgc2VydmVkIGJ5IEF6dXJpdGUu"
 
 wait_port() {
     for i in $(seq 1 120); do
@@ -31,7 +32,7 @@ stop() {
 case "$1" in
     start)
         stop
-        mkdir -p "$state/azurite"
+        rm -rf "$state/azurite" && mkdir -p "$state/azurite"
         [ -x "$here/node_modules/.bin/azurite" ] || (cd "$here" && npm ci --no-audit --no-fund >/dev/null)
         "$here/node_modules/.bin/azurite" --silent --skipApiVersionCheck --loose --location "$state/azurite" \
             --blobHost 127.0.0.1 --queueHost 127.0.0.1 --tableHost 127.0.0.1 > "$state/azurite.log" 2>&1 &
@@ -42,6 +43,10 @@ case "$1" in
         mono "$here/../bin/ServiceManagementStandIn.exe" http://127.0.0.1:10010/ "$state/ServiceManagement.xml" > "$state/servicemanagement.log" 2>&1 &
         echo $! > "$state/servicemanagement.pid"
         wait_port 10010
+        rm -rf "$state/ControlPanel" && cp -r "$here/data/ControlPanel" "$state/ControlPanel"
+        mono "$here/../bin/ControlPanelServiceStandIn.exe" http://127.0.0.1:10020/ControlPanelRepository "$state/ControlPanel" > "$state/controlpanel.log" 2>&1 &
+        echo $! > "$state/controlpanel.pid"
+        wait_port 10020
         ;;
     stop)
         stop

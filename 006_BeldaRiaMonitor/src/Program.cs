@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using BeldaRia.Model;
 using BeldaRia.Model.Logging;
 using BeldaRia.LiveUpdate;
+using PerformanceCounterCategory = System.Diagnostics.PerformanceCounterCategory;
 
 
 namespace BeldaRia.Monitor
@@ -28,7 +29,7 @@ namespace BeldaRia.Monitor
             else
             {
                 var test = new MonitorService();
-                test.OnStart();
+                test.StartInteractive();
             }
         }
 
@@ -47,7 +48,10 @@ namespace BeldaRia.Monitor
             heartBeatTimer.Elapsed += new System.Timers.ElapsedEventHandler(HeartBeatTimerElapsed);
         }
 
-        public void OnStart()
+        /// <summary>
+        /// Named apart from OnStart: mono-service looks OnStart up by name alone.
+        /// </summary>
+        public void StartInteractive()
         {
             OnStart(null);
         }

@@ -14,6 +14,8 @@ namespace BeldaRia.Monitor.Sub
     using BeldaRia.Model.Metrics;
     using BeldaRia.Monitor.Sub.Models;
     using BeldaRia.WcfProxy;
+    using PerformanceCounter = System.Diagnostics.PerformanceCounter;
+    using PerformanceCounterCategory = System.Diagnostics.PerformanceCounterCategory;
 
     /// <summary>
     /// Runs one monitoring pass: signs in, refreshes configuration when stale, gathers metrics,
@@ -563,7 +565,7 @@ namespace BeldaRia.Monitor.Sub
 
             switch (rule.ScaleActionType)
             {
-                case InstanceScaleType.EnumInstanceScaleType.Decrease:
+                case InstanceScaleType.EnumInstanceScaleType.DecreaseCount:
 
                     // A limit of zero means no limit; for example 5 instances, decrease by 3,
                     // lower limit 4 gives 4.
@@ -574,7 +576,7 @@ namespace BeldaRia.Monitor.Sub
 
                     break;
 
-                case InstanceScaleType.EnumInstanceScaleType.Increase:
+                case InstanceScaleType.EnumInstanceScaleType.IncreaseCount:
 
                     // For example 5 instances, increase by 3, upper limit 6 gives 6; with no limit
                     // it gives 8.
@@ -585,7 +587,7 @@ namespace BeldaRia.Monitor.Sub
 
                     break;
 
-                case InstanceScaleType.EnumInstanceScaleType.Set:
+                case InstanceScaleType.EnumInstanceScaleType.SetFixedAmount:
 
                     // An out-of-range Set value is ignored rather than clamped, leaving the target
                     // at the current count.

@@ -7,6 +7,9 @@ using log4net;
 using log4net.Config;
 using log4net.Util;
 
+// Each program's configuration file holds the log4net section.
+[assembly: XmlConfigurator]
+
 namespace BeldaRia.Model.Logging
 {
 	/// <summary>
