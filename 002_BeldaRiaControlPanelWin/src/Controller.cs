@@ -14,6 +14,7 @@ using System.ServiceModel;
 using System.ServiceModel.Security;
 using BeldaRia.Model.Azure;
 using BeldaRia.WindowsAzure.ServiceManagement;
+using Role = BeldaRia.Model.Role;
 using BeldaRia.ControlPanel.Win.UI;
 using BeldaRia.Model.Local;
 using BeldaRia.WcfProxy;

@@ -1,5 +1,4 @@
 using System.Windows.Forms.DataVisualization.Charting;
-using BeldaRia.ControlPanel.Win.Nodes;
 
 namespace BeldaRia.ControlPanel.Win.Models
 {

@@ -292,28 +292,28 @@ namespace BeldaRia.ControlPanel.Win.Shared
             switch (this.ModelType)
             {
                 case EnumNodeModel.Role:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowRole(this.Model as Role);
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowRole(this.Model as Role);
                     break;
                 case EnumNodeModel.RoleMetrics:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowRoleMetrics(this.Model as Role);
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowRoleMetrics(this.Model as Role);
                     break;
                 case EnumNodeModel.RoleRuleList:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowRules(this.Model as Role);
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowRules(this.Model as Role);
                     break;
                 case EnumNodeModel.SystemDashboard:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowSystemDashboard();
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowSystemDashboard();
                     break;
                 case EnumNodeModel.SystemSettings:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowDashboardSystemSettings();
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowDashboardSystemSettings();
                     break;
                 case EnumNodeModel.SystemDashboardPerfmon:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowDashboardPerfmon();
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowDashboardPerfmon();
                     break;
                 case EnumNodeModel.SystemErrors:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowSystemErrors();
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowSystemErrors();
                     break;
                 case EnumNodeModel.MetricManagement:
-                    this.View = BeldaRia.ControlPanel.Win.UI.Controller.ShowMetricManagement(this.Model as Role);
+                    this.View = BeldaRia.ControlPanel.Win.Controller.ShowMetricManagement(this.Model as Role);
                     break;
 
             }

@@ -2,12 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using BeldaRia.ControlPanel.Win.UI.UserControl;
 using BeldaRia.Model;
 using BeldaRia.ControlPanel.Win.UI.WizardCore;
-using BeldaRia.ControlPanel.Win.UI.Utility;
 using System.Windows.Forms.DataVisualization.Charting;
-using BeldaRia.ControlPanel.Win.UI.Dialogs;
 using BeldaRia.ControlPanel.Win.Shared;
 
 namespace BeldaRia.ControlPanel.Win.UI

@@ -74,7 +74,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             managedNode.NodeFont = new System.Drawing.Font(treeMetrics.Font, System.Drawing.FontStyle.Bold);
             managedNode.ContextMenuStrip = contextMenuStripGroup;
 
-            foreach (var item in Context.ManagedMetrics.Where(n => n.MetricType == ManagedMetric.EnumMetricType.Managed))
+            foreach (var item in Context.ManagedMetrics.Where(n => n.MetricType == ManagedMetric.EnumMetricType.PerformanceCounter))
             {
                 AddItem(managedNode, item, true);
             }
@@ -83,7 +83,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             queueNode.NodeFont = new System.Drawing.Font(treeMetrics.Font, System.Drawing.FontStyle.Bold);
             queueNode.ContextMenuStrip = contextMenuStripGroup;
 
-            foreach (var item in Context.ManagedMetrics.Where(n => n.MetricType == ManagedMetric.EnumMetricType.Queue))
+            foreach (var item in Context.ManagedMetrics.Where(n => n.MetricType == ManagedMetric.EnumMetricType.QueueLength))
             {
                 AddItem(queueNode, item, true);
             }
@@ -93,7 +93,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             var sysvarsNode = treeMetrics.Nodes.Add("SysVars", "System Variables          ");
             sysvarsNode.NodeFont = new System.Drawing.Font(treeMetrics.Font, System.Drawing.FontStyle.Bold);
 
-            foreach (var item in Context.ManagedMetrics.Where(n => n.MetricType == ManagedMetric.EnumMetricType.Runtime))
+            foreach (var item in Context.ManagedMetrics.Where(n => n.MetricType == ManagedMetric.EnumMetricType.SystemVariable))
             {
                 AddItem(sysvarsNode, item, false);
             }
@@ -220,7 +220,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             // Runtime metrics open no form, so result stays None and nothing changes.
             switch (working.MetricType)
             {
-                case ManagedMetric.EnumMetricType.Managed:
+                case ManagedMetric.EnumMetricType.PerformanceCounter:
 
                     var form = new ManagedMetricView();
                     form.Context = working;
@@ -230,7 +230,7 @@ namespace BeldaRia.ControlPanel.Win.UI
                     result = form.ShowDialog();
                     break;
 
-                case ManagedMetric.EnumMetricType.Queue:
+                case ManagedMetric.EnumMetricType.QueueLength:
 
                     var form2 = new MetricQueueView();
                     form2.Context = working;
@@ -265,11 +265,11 @@ namespace BeldaRia.ControlPanel.Win.UI
                 // a metric node, throws below.
                 if (parent.Name == "Managed" && parent.Parent == null)
                 {
-                    metric.MetricType = ManagedMetric.EnumMetricType.Managed;
+                    metric.MetricType = ManagedMetric.EnumMetricType.PerformanceCounter;
                 }
                 else if (parent.Name == "Queues" && parent.Parent == null)
                 {
-                    metric.MetricType = ManagedMetric.EnumMetricType.Queue;
+                    metric.MetricType = ManagedMetric.EnumMetricType.QueueLength;
                 }
                 else if (parent.Name == "System Variables" && parent.Parent == null)
                 {
@@ -283,14 +283,14 @@ namespace BeldaRia.ControlPanel.Win.UI
 
                 Form form = null;
 
-                if (metric.MetricType == ManagedMetric.EnumMetricType.Managed)
+                if (metric.MetricType == ManagedMetric.EnumMetricType.PerformanceCounter)
                 {
                     form = new ManagedMetricView();
                     (form as ManagedMetricView).Context = metric;
                     (form as ManagedMetricView).ManagedMetrics = Context.ManagedMetrics.ToList();
                     (form as ManagedMetricView).Populate();
                 }
-                else if (metric.MetricType == ManagedMetric.EnumMetricType.Queue)
+                else if (metric.MetricType == ManagedMetric.EnumMetricType.QueueLength)
                 {
                     form = new MetricQueueView();
                     (form as MetricQueueView).Context = metric;

@@ -136,7 +136,7 @@ namespace BeldaRia.ControlPanel.Win.UI.ServiceWizard
                     mRule1.Rule.Formula = "Average60CPUTime > 70";
                     mRule1.Rule.Name = "HighCPU";
                     mRule1.Rule.ScaleActionEnabled = true;
-                    mRule1.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.Out;
+                    mRule1.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.IncreaseCount;
                     mRule1.Rule.ScaleActionValue = 1;
                     mRule1.Rule.EmailActionEnabled = false;
                     var counter1 = new Model.ManagedMetric()
@@ -161,7 +161,7 @@ namespace BeldaRia.ControlPanel.Win.UI.ServiceWizard
                     mRule2.Rule.Formula = "Average60CPUTime < 50";
                     mRule2.Rule.Name = "LowCPU";
                     mRule2.Rule.ScaleActionEnabled = true;
-                    mRule2.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.In;
+                    mRule2.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.DecreaseCount;
                     mRule2.Rule.ScaleActionValue = 1;
                     mRule2.Rule.EmailActionEnabled = true;
                     // Reuses the same counter1 instance as HighCPU, so both rules refer to one

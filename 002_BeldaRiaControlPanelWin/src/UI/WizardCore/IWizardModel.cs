@@ -1,0 +1,9 @@
+namespace BeldaRia.ControlPanel.Win.UI.WizardCore
+{
+    /// <summary>
+    /// The data a wizard's pages edit together.
+    /// </summary>
+    public interface IWizardModel
+    {
+    }
+}
