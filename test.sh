@@ -11,12 +11,14 @@ if ! command -v mono-service >/dev/null || ! command -v mcs >/dev/null || ! comm
 fi
 (cd stubs && npm ci --no-audit --no-fund >/dev/null)
 
-dotnet build BeldaRia.sln -nologo -v q
+dotnet build BeldaRia.sln -nologo -v q -clp:ErrorsOnly
 stubs/hosts.sh start
 trap 'stubs/hosts.sh stop' EXIT
 
+# The runner sits beside the tests, so the control panel finds its Instructions folder there.
+cp "$HOME"/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.{console.exe,console.exe.config,runner.*.dll} tests/bin/
 set +e
-xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/BeldaRia.Tests.dll -noshadow | tee tests/bin/results.txt
+xvfb-run -a mono tests/bin/xunit.console.exe tests/bin/BeldaRia.Tests.dll -noshadow | tee tests/bin/results.txt
 status=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E 'Total: [0-9]+' tests/bin/results.txt | tail -1)

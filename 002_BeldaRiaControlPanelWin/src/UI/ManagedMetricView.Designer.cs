@@ -37,6 +37,12 @@ namespace BeldaRia.ControlPanel.Win.UI
             // 
             // inputs
             // 
+            this.comboCategory.Name = "comboCategory";
+            this.comboCounter.Name = "comboCounter";
+            this.comboInstance.Name = "comboInstance";
+            this.numericFrequency.Name = "numericFrequency";
+            this.buttonOK.Name = "buttonOK";
+            this.buttonCancel.Name = "buttonCancel";
             this.comboCategory.Dock = System.Windows.Forms.DockStyle.Fill;
             this.comboCategory.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboCategory.SelectedIndexChanged += new System.EventHandler(this.comboCategory_SelectedIndexChanged);

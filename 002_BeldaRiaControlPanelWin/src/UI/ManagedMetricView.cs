@@ -29,10 +29,13 @@ namespace BeldaRia.ControlPanel.Win.UI
             _originalName = Context.Name;
             comboCategory.DataSource = Controller.PerformanceCounterCategories;
             comboCategory.DisplayMember = "Name";
-            comboCategory.SelectedItem = Controller.PerformanceCounterCategories.FirstOrDefault(c => c.Name == Context.PerformanceCounterCategoryName);
-            comboCategory_SelectedIndexChanged(this, EventArgs.Empty);
-            comboCounter.SelectedItem = comboCounter.Items.Cast<PerformanceCounter>().FirstOrDefault(c => c.Name == Context.PerformanceCounterName);
-            comboInstance.SelectedItem = Context.PerformanceCounterInstanceName ?? "";
+            var category = Controller.PerformanceCounterCategories.FirstOrDefault(c => c.Name == Context.PerformanceCounterCategoryName);
+            if (category != null)
+            {
+                comboCategory.SelectedItem = category;
+                comboCounter.SelectedItem = comboCounter.Items.Cast<PerformanceCounter>().FirstOrDefault(c => c.Name == Context.PerformanceCounterName);
+                comboInstance.SelectedItem = Context.PerformanceCounterInstanceName ?? "";
+            }
             numericFrequency.Value = Math.Max(numericFrequency.Minimum, Math.Min(numericFrequency.Maximum, Context.SamplingFrequency));
         }
 

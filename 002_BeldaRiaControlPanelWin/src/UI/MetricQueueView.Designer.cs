@@ -34,6 +34,11 @@ namespace BeldaRia.ControlPanel.Win.UI
             // 
             // inputs
             // 
+            this.comboStorage.Name = "comboStorage";
+            this.comboQueue.Name = "comboQueue";
+            this.numericFrequency.Name = "numericFrequency";
+            this.buttonOK.Name = "buttonOK";
+            this.buttonCancel.Name = "buttonCancel";
             this.comboStorage.Dock = System.Windows.Forms.DockStyle.Fill;
             this.comboStorage.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboStorage.SelectedIndexChanged += new System.EventHandler(this.comboStorage_SelectedIndexChanged);

@@ -28,8 +28,10 @@ namespace BeldaRia.ControlPanel.Win.UI
             base.Populate();
             _originalName = Context.Name;
             comboStorage.DataSource = Controller.DefaultAzureContext.GetStorageAccountList().ToList();
-            comboStorage.SelectedItem = Context.StorageAccount;
-            comboStorage_SelectedIndexChanged(this, EventArgs.Empty);
+            if (Context.StorageAccount != null)
+            {
+                comboStorage.SelectedItem = Context.StorageAccount;
+            }
             comboQueue.Text = Context.QueueName;
             numericFrequency.Value = Math.Max(numericFrequency.Minimum, Math.Min(numericFrequency.Maximum, Context.SamplingFrequency));
         }

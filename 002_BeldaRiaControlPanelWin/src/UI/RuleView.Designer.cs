@@ -54,6 +54,19 @@ namespace BeldaRia.ControlPanel.Win.UI
             // 
             // inputs
             // 
+            this.textName.Name = "textName";
+            this.textDescription.Name = "textDescription";
+            this.checkScale.Name = "checkScale";
+            this.comboScaleType.Name = "comboScaleType";
+            this.numericScaleValue.Name = "numericScaleValue";
+            this.checkEmail.Name = "checkEmail";
+            this.checkSchedule.Name = "checkSchedule";
+            this.timeStart.Name = "timeStart";
+            this.timeEnd.Name = "timeEnd";
+            this.labelTimeZone.Name = "labelTimeZone";
+            this.buttonOK.Name = "buttonOK";
+            this.buttonCancel.Name = "buttonCancel";
+            this.textFormula.Name = "textFormula";
             this.textName.Dock = System.Windows.Forms.DockStyle.Fill;
             this.textDescription.Dock = System.Windows.Forms.DockStyle.Fill;
             this.textFormula.Dock = System.Windows.Forms.DockStyle.Fill;

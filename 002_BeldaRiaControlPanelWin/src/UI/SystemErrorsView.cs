@@ -29,7 +29,7 @@ namespace BeldaRia.ControlPanel.Win.UI
         {
             base.Populate();
             listLog.Items.Clear();
-            var file = log4net.LogManager.GetRepository().GetAppenders().OfType<FileAppender>().Select(a => a.File).FirstOrDefault();
+            var file = log4net.LogManager.GetRepository(typeof(BeldaRia.Model.Logging.Logger).Assembly).GetAppenders().OfType<FileAppender>().Select(a => a.File).FirstOrDefault();
             if (file == null || !File.Exists(file)) return;
             string[] lines;
             using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))

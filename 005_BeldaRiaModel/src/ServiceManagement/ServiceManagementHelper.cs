@@ -1,12 +1,7 @@
 using System;
-using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel.Web;
 using System.Text;
-using System.Threading;
 
 namespace BeldaRia.WindowsAzure.ServiceManagement
 {
@@ -20,49 +15,7 @@ namespace BeldaRia.WindowsAzure.ServiceManagement
 		{
 			WebChannelFactory<IServiceManagement> factory = new WebChannelFactory<IServiceManagement>(endpointConfigurationName);
 			factory.Credentials.ClientCertificate.Certificate = cert;
-			return (IServiceManagement)new CallWithoutSynchronizationContext(factory.CreateChannel()).GetTransparentProxy();
-		}
-
-		/// <summary>
-		/// Runs each call on the channel with no SynchronizationContext: under Mono a web channel
-		/// called on a WinForms thread waits for a reply that is posted back to that same thread.
-		/// The proxy casts to every interface of the channel (IContextChannel among them).
-		/// </summary>
-		private class CallWithoutSynchronizationContext : RealProxy, IRemotingTypeInfo
-		{
-			private readonly object _channel;
-
-			public CallWithoutSynchronizationContext(IServiceManagement channel) : base(typeof(IServiceManagement))
-			{
-				_channel = channel;
-			}
-
-			public string TypeName { get; set; }
-
-			public bool CanCastTo(Type fromType, object o)
-			{
-				return fromType.IsInstanceOfType(_channel);
-			}
-
-			public override IMessage Invoke(IMessage msg)
-			{
-				var call = (IMethodCallMessage)msg;
-				var context = SynchronizationContext.Current;
-				SynchronizationContext.SetSynchronizationContext(null);
-				try
-				{
-					object result = call.MethodBase.Invoke(_channel, call.Args);
-					return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
-				}
-				catch (TargetInvocationException e)
-				{
-					return new ReturnMessage(e.InnerException, call);
-				}
-				finally
-				{
-					SynchronizationContext.SetSynchronizationContext(context);
-				}
-			}
+			return BeldaRia.WcfProxy.CallWithoutSynchronizationContext.Wrap(factory.CreateChannel());
 		}
 
 		public static string EncodeToBase64String(string original)

@@ -69,79 +69,89 @@ namespace BeldaRia.WcfProxy
         /// </summary>
         public class ControlPanelRepositoryClient : ClientBase<IControlPanelRepository>, IControlPanelRepository
         {
+            private IControlPanelRepository _calls;
+
+            /// <summary>
+            /// The channel, called with no SynchronizationContext (see CallWithoutSynchronizationContext).
+            /// </summary>
+            private IControlPanelRepository Calls
+            {
+                get { return _calls ?? (_calls = CallWithoutSynchronizationContext.Wrap(Channel)); }
+            }
+
             public bool Authenticate()
             {
-                return Channel.Authenticate();
+                return Calls.Authenticate();
             }
 
             public AccountUser GetClientData()
             {
-                return Channel.GetClientData();
+                return Calls.GetClientData();
             }
 
             public AccountUser SaveClientData(AccountUser data)
             {
-                return Channel.SaveClientData(data);
+                return Calls.SaveClientData(data);
             }
 
             public PerformanceCounterCategory[] GetPerformanceCounterCategories()
             {
-                return Channel.GetPerformanceCounterCategories();
+                return Calls.GetPerformanceCounterCategories();
             }
 
             public PerformanceCounter[] GetPerformanceCounters(string categoryName)
             {
-                return Channel.GetPerformanceCounters(categoryName);
+                return Calls.GetPerformanceCounters(categoryName);
             }
 
             public AccountPlan[] GetAccountPlans()
             {
-                return Channel.GetAccountPlans();
+                return Calls.GetAccountPlans();
             }
 
             public DateTime GetAccountTimestamp(Guid accountId)
             {
-                return Channel.GetAccountTimestamp(accountId);
+                return Calls.GetAccountTimestamp(accountId);
             }
 
             public void SaveLog(Log log)
             {
-                Channel.SaveLog(log);
+                Calls.SaveLog(log);
             }
 
             public Guid[] ProcessMetrics(out MetricSerializableCalculated[] aggregatedMetrics, out Guid transactionId, MetricSerializableRaw[] metrics, InstanceCountStatisticsSerializable[] instances, DeploymentHistorySerializable[] deploymentContext, string version)
             {
-                return Channel.ProcessMetrics(out aggregatedMetrics, out transactionId, metrics, instances, deploymentContext, version);
+                return Calls.ProcessMetrics(out aggregatedMetrics, out transactionId, metrics, instances, deploymentContext, version);
             }
 
             public void RecordScalingEvents(RuleExecutionHistorySerializable[] items, Guid transactionId)
             {
-                Channel.RecordScalingEvents(items, transactionId);
+                Calls.RecordScalingEvents(items, transactionId);
             }
 
             public InstanceCountStatisticsSerializable[] GetInstanceCountsByRange(DateTime startDate)
             {
-                return Channel.GetInstanceCountsByRange(startDate);
+                return Calls.GetInstanceCountsByRange(startDate);
             }
 
             public RuleExecutionHistorySerializable[] GetExecutionHistoryByRange(DateTime startDate)
             {
-                return Channel.GetExecutionHistoryByRange(startDate);
+                return Calls.GetExecutionHistoryByRange(startDate);
             }
 
             public InstanceCountStatisticsSerializable[] GetCurrentInstanceCounts()
             {
-                return Channel.GetCurrentInstanceCounts();
+                return Calls.GetCurrentInstanceCounts();
             }
 
             public void SendEmailToBeldaRia(string title, string text)
             {
-                Channel.SendEmailToBeldaRia(title, text);
+                Calls.SendEmailToBeldaRia(title, text);
             }
 
             public string GetUpdateLocation(string component, string version)
             {
-                return Channel.GetUpdateLocation(component, version);
+                return Calls.GetUpdateLocation(component, version);
             }
         }
     }

@@ -17,6 +17,8 @@ namespace BeldaRia.ControlPanel.Win.UI.WizardCore
         {
             InitializeComponent();
             IndividualTabs = new List<Type>();
+            // Bound controls take their values only once shown, so the buttons are asked again.
+            Shown += (sender, e) => UpdateButtons();
         }
 
         public List<Type> IndividualTabs { get; private set; }
