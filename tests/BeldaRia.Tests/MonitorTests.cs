@@ -163,6 +163,26 @@ namespace BeldaRia.Tests
         }
 
         [Fact]
+        public void ControlPanelUpdateIsOfferedOnlyWhenNewerThanTheInstalledOne()
+        {
+            SaveLogin(User, Password);
+            string folder = Path.Combine(HostsFolder, "ControlPanel", "updates", "BeldaRia.ControlPanel.Win.Exe");
+            Directory.CreateDirectory(folder);
+            try
+            {
+                ZipFile.Open(Path.Combine(folder, "0.0.0.0.zip"), ZipArchiveMode.Create).Dispose();
+                Assert.Equal("", UpdateService.FindUpdates("BeldaRia.ControlPanel.Win.Exe"));
+                ZipFile.Open(Path.Combine(folder, "1.2.0.0.zip"), ZipArchiveMode.Create).Dispose();
+                ZipFile.Open(Path.Combine(folder, "1.10.0.0.zip"), ZipArchiveMode.Create).Dispose();
+                Assert.EndsWith("/1.10.0.0.zip", UpdateService.FindUpdates("BeldaRia.ControlPanel.Win.Exe"));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void MonitoringFrequencyIsClampedBetweenOneAndFiftyMinutes()
         {
             foreach (var frequency in new[] { new[] { 5, 60000 }, new[] { 120, 120000 }, new[] { 5000, 3000000 } })
