@@ -110,6 +110,10 @@ namespace BeldaRia.Tests
                 Assert.IsType<FeedbackView>(Controller.ShowFeedbackView());
                 Assert.IsType<SystemErrorsView>(Controller.ShowSystemErrors());
                 Assert.IsType<DashboardView>(Controller.ShowSystemDashboard());
+
+                Controller.SubmitFeedback("Scaling", "Works for us");
+                var outbox = System.IO.Path.Combine(MonitorTests.HostsFolder, "ControlPanel", "outbox");
+                Assert.Contains(System.IO.Directory.GetFiles(outbox).Select(System.IO.File.ReadAllText), m => m.Contains("Subject: Scaling") && m.Contains("Works for us"));
             }
             finally
             {
