@@ -35,6 +35,8 @@ namespace BeldaRia.ControlPanel.Win.UI
         {
             explorer.Populate();
             ShowSystemDashboard();
+            // The tree takes the focus now, so that the first click on a node selects that node.
+            explorer.Controls[0].Focus();
         }
 
         /// <summary>
