@@ -36,7 +36,15 @@ namespace BeldaRia.ControlPanel.Win.UI
             explorer.Populate();
             ShowSystemDashboard();
             // The tree takes the focus now, so that the first click on a node selects that node.
-            explorer.Controls[0].Focus();
+            // Mono opens a node's menu before the click selects the node, so a right button press
+            // selects it first: the menus work on the selected node.
+            var tree = (TreeView)explorer.Controls[0];
+            tree.Focus();
+            tree.MouseDown += (s, a) =>
+            {
+                if (a.Button == MouseButtons.Right && tree.GetNodeAt(a.X, a.Y) != null)
+                    tree.SelectedNode = tree.GetNodeAt(a.X, a.Y);
+            };
         }
 
         /// <summary>
