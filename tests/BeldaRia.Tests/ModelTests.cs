@@ -132,6 +132,37 @@ namespace BeldaRia.Tests
         }
 
         [Fact]
+        public void MetricsAreEditedOnACopyAndMergedBack()
+        {
+            var role = NewRole();
+            var metric = role.CreateManagedMetric();
+            metric.Name = @"\Processor(_Total)\% Processor Time";
+            var working = new ManagedMetric();
+            working.Merge(metric);
+            working.PerformanceCounterInstanceName = "0";
+            working.SamplingFrequency = 30;
+            Assert.Equal("_Total", metric.PerformanceCounterInstanceName);
+            metric.Merge(working);
+            Assert.Equal(@"\Processor(0)\% Processor Time", metric.Name);
+            Assert.Equal(30, metric.SamplingFrequency);
+            Assert.Same(role, metric.Role);
+
+            var aggregate = role.CreateRoleMetric();
+            aggregate.Name = "Avg";
+            aggregate.ManagedMetric = metric;
+            var copy = aggregate.Clone();
+            copy.Name = "Max";
+            copy.CalculationType = CalculationType.EnumCalculationType.Maximum;
+            Assert.Equal("Avg", aggregate.Name);
+            Assert.DoesNotContain(copy, role.RoleMetrics);
+            aggregate.Merge(copy);
+            Assert.Equal("Max", aggregate.Name);
+            Assert.Equal(CalculationType.EnumCalculationType.Maximum, aggregate.CalculationType);
+            Assert.Same(metric, aggregate.ManagedMetric);
+            Assert.Single(role.RoleMetrics);
+        }
+
+        [Fact]
         public void ScheduleMatchUsesTheWindowInTheTimeZone()
         {
             var rule = new Rule();
@@ -200,8 +231,14 @@ namespace BeldaRia.Tests
             var user = new AccountUser { UserID = Guid.NewGuid(), UserName = "demo", Account = account };
             var metric = role.CreateManagedMetric();
             role.CreateRoleMetric().ManagedMetric = metric;
-            role.CreateRule().Formula = "x > 1";
+            var rule = role.CreateRule();
+            rule.Formula = "x > 1";
             role.HostedServiceDeployment.AzureDeployment = new BeldaRia.WindowsAzure.ServiceManagement.Deployment();
+            account.AcceptAllChanges();
+            var other = role.HostedServiceDeployment.CreateRole("Worker");
+            rule.Role = other;
+            rule.Role = role;
+            other.Delete();
 
             var serializer = new DataContractSerializer(typeof(AccountUser));
             var stream = new MemoryStream();
@@ -214,7 +251,8 @@ namespace BeldaRia.Tests
             Assert.Same(copyRole, copyRole.Rules[0].Role);
             Assert.Same(copyRole.ManagedMetrics[0], copyRole.RoleMetrics[0].ManagedMetric);
             Assert.Null(copyRole.HostedServiceDeployment.AzureDeployment);
-            Assert.Equal(ObjectState.Added, copyRole.ChangeTracker.State);
+            Assert.Single(copy.Account.HostedServices[0].HostedServiceDeployments[0].Roles);
+            Assert.Equal(ObjectState.Unchanged, copyRole.ChangeTracker.State);
             Assert.True(copyRole.ChangeTracker.ChangeTrackingEnabled);
         }
     }
