@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 
-if ! command -v mono-service >/dev/null || ! command -v mcs >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v openssl >/dev/null; then
+if ! command -v mono-service >/dev/null || ! command -v mcs >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null || ! command -v openssl >/dev/null; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete xvfb xauth openssl >/dev/null
 fi
