@@ -1,7 +1,7 @@
 #!/bin/bash
 # Builds everything, starts the hosts, then runs the launcher, which looks for an update of the
 # control panel and starts the tray agent and the control panel. Without a display it starts Xvfb
-# on :99 (look at it with a VNC-less screenshot: DISPLAY=:99 import -window root shot.png).
+# on :99. Run ./test.sh once first: it installs Mono, Xvfb and the Node packages.
 set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
