@@ -22,9 +22,18 @@ wait_port() {
 
 stop() {
     if [ -d "$state" ]; then
-        for pid in "$state"/*.pid; do
-            [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null || true
-            rm -f "$pid"
+        for file in "$state"/*.pid; do
+            [ -f "$file" ] || continue
+            pid=$(cat "$file")
+            kill "$pid" 2>/dev/null || true
+            # Azurite sometimes lets a first TERM pass; it is asked again, then made to stop.
+            for i in $(seq 1 20); do
+                kill -0 "$pid" 2>/dev/null || break
+                [ "$i" = 10 ] && kill "$pid" 2>/dev/null
+                sleep 0.5
+            done
+            kill -9 "$pid" 2>/dev/null || true
+            rm -f "$file"
         done
     fi
 }
