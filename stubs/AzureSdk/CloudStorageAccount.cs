@@ -97,10 +97,5 @@ namespace Microsoft.WindowsAzure
         {
             return new StorageClient.CloudQueueClient(QueueEndpoint.AbsoluteUri, Credentials);
         }
-
-        public StorageClient.CloudBlobClient CreateCloudBlobClient()
-        {
-            return new StorageClient.CloudBlobClient(BlobEndpoint.AbsoluteUri, Credentials);
-        }
     }
 }
