@@ -37,7 +37,7 @@ namespace BeldaRia.Tests
             row.Properties["RoleInstance"] = new EntityProperty(instance);
             row.Properties["CounterName"] = new EntityProperty(counter);
             row.Properties["CounterValue"] = new EntityProperty(value);
-            table.Execute(TableOperation.Insert(row));
+            table.Execute(TableOperation.InsertOrReplace(row));
         }
 
         private static ManagedMetric Cpu()
