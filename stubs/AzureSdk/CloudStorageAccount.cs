@@ -10,6 +10,14 @@ namespace Microsoft.WindowsAzure
 {
     public abstract class StorageCredentials
     {
+        // Each storage request goes on a connection of its own: under Mono a kept-alive connection
+        // now and then fails a request that the server has carried out, and a retry of a delete
+        // or an insert then fails on its own first attempt.
+        static StorageCredentials()
+        {
+            Storage.OperationContext.GlobalSendingRequest += (sender, e) => e.Request.KeepAlive = false;
+        }
+
         public abstract string AccountName { get; }
 
         internal abstract Storage.Auth.StorageCredentials ToStorage();
