@@ -5,6 +5,7 @@
 # management certificate into Mono's store. The stand-ins must be built first
 # (dotnet build BeldaRia.sln). Usage: stubs/hosts.sh start|stop
 set -e
+trap 'echo "hosts: \"$BASH_COMMAND\" failed (line $LINENO); logs in .hosts/" >&2' ERR
 here="$(cd "$(dirname "$0")" && pwd)"
 state="$here/../.hosts"
 # The storage accounts: the sample customer's (its name and key as the Service Management stand-in
@@ -47,7 +48,7 @@ case "$1" in
             --blobHost 127.0.0.1 --queueHost 127.0.0.1 --tableHost 127.0.0.1 > "$state/azurite.log" 2>&1 &
         echo $! > "$state/azurite.pid"
         wait_port 10000; wait_port 10001; wait_port 10002
-        "$here/Certificate/certificate.sh" >/dev/null
+        "$here/Certificate/certificate.sh"
         cp "$here/data/ServiceManagement.xml" "$state/ServiceManagement.xml"
         mono "$here/../bin/ServiceManagementStandIn.exe" http://127.0.0.1:10010/ "$state/ServiceManagement.xml" > "$state/servicemanagement.log" 2>&1 &
         echo $! > "$state/servicemanagement.pid"
