@@ -14,6 +14,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using BeldaRia.Model;
@@ -164,8 +165,16 @@ namespace BeldaRia.Stubs
         {
             string user = SignedInUser();
             if (user == null) throw new FaultException("Access is denied.");
+            WriteEmail("From: " + user, title, text);
+        }
+
+        /// <summary>
+        /// Puts a message into outbox/, one file a message.
+        /// </summary>
+        private void WriteEmail(string addressLine, string title, string text)
+        {
             Directory.CreateDirectory(Path.Combine(_folder, "outbox"));
-            File.WriteAllText(Path.Combine(_folder, "outbox", DateTime.UtcNow.Ticks + ".txt"), string.Format("From: {0}\nSubject: {1}\n\n{2}\n", user, title, text));
+            File.WriteAllText(Path.Combine(_folder, "outbox", Guid.NewGuid().ToString("N") + ".txt"), string.Format("{0}\nSubject: {1}\n\n{2}\n", addressLine, title, text));
         }
 
         /// <summary>
@@ -215,6 +224,9 @@ namespace BeldaRia.Stubs
             DateTime now = DateTime.UtcNow;
             Guid transaction = transactionId = Guid.NewGuid();
             var context = Context();
+            // While the account's last completed scaling is less than ScaleToScaleLag minutes old,
+            // no scale rule is handed back.
+            bool lagging = GetExecutionHistoryByRange(now.AddMinutes(-user.Account.ScaleToScaleLag)).Any(h => h.Request == "RequestCompleted");
 
             var transfer = new TransferTransaction(user, transaction) { Version = version };
             transfer.PartitionKey = transfer.GetPartitionKey();
@@ -264,10 +276,12 @@ namespace BeldaRia.Stubs
                             .Select(m => Aggregate(m, azure, now, transaction)).ToList();
                         aggregated.AddRange(roleMetrics);
                         var count = instances.FirstOrDefault(i => i.RoleId == role.RoleID);
-                        foreach (var rule in role.Rules.OrderBy(r => r.Sequence))
+                        int? instanceCount = count == null ? (int?)null : count.InstanceCount;
+                        foreach (var rule in role.Rules.Where(r => !(lagging && r.ScaleActionEnabled)).OrderBy(r => r.Sequence))
                         {
-                            if (rule.ScheduleMatch(now, user.Account.TimeZoneName) && FormulaMatch(rule.Formula, roleMetrics, count == null ? (int?)null : count.InstanceCount))
-                                matched.Add(rule.RuleID);
+                            if (!rule.ScheduleMatch(now, user.Account.TimeZoneName) || !FormulaMatch(rule.Formula, roleMetrics, instanceCount)) continue;
+                            matched.Add(rule.RuleID);
+                            if (rule.EmailActionEnabled) SendRuleEmail(user.Account, rule, roleMetrics, instanceCount);
                         }
                     }
                 }
@@ -337,6 +351,18 @@ namespace BeldaRia.Stubs
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Tells the account's NotificationEmail that the rule fired, with the values its formula saw.
+        /// </summary>
+        private void SendRuleEmail(Account account, BeldaRia.Model.Rule rule, IEnumerable<MetricSerializableCalculated> metrics, int? instanceCount)
+        {
+            var text = new StringBuilder();
+            text.AppendFormat("The rule {0} ({1}) fired for the role {2} of {3} ({4}).\n\n", rule.Name, rule.Formula, rule.Role.Name, rule.Role.HostedServiceDeployment.HostedService.Name, rule.Role.HostedServiceDeployment.Name);
+            foreach (var metric in metrics) text.AppendFormat(CultureInfo.InvariantCulture, "{0}: {1}\n", metric.EntityName, metric.CalculatedValue);
+            text.AppendFormat("CurrentInstanceCount: {0}", instanceCount);
+            WriteEmail("To: " + account.NotificationEmail, "BeldaRia rule " + rule.Name + " fired", text.ToString());
         }
 
         public void RecordScalingEvents(List<RuleExecutionHistorySerializable> items, Guid transactionId)

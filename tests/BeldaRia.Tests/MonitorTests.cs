@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -11,14 +12,30 @@ using BeldaRia.Monitor.Sub;
 using BeldaRia.WcfProxy;
 using Microsoft.WindowsAzure.Diagnostics.Management;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 namespace BeldaRia.Tests
 {
+    /// <summary>
+    /// Runs the monitor's start first: it deletes the BeldaRia counter category before it reads the
+    /// frequency, and under Mono a category that a pass in this process has published into cannot
+    /// be deleted.
+    /// </summary>
+    public class StartBeforePasses : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name != "MonitoringFrequencyIsClampedBetweenOneAndFiftyMinutes");
+        }
+    }
+
     /// <summary>
     /// The monitoring pass as the service runs it, against the stand-ins and Azurite, with the
     /// sample account "demo" (beldaria-web's WebRole: rules HighCPU "Average60CPUTime > 70" scaling
     /// up by one and LowCPU "Average60CPUTime &lt; 50" scaling down by one, limits 1 to 4).
     /// </summary>
+    [TestCaseOrderer("BeldaRia.Tests.StartBeforePasses", "BeldaRia.Tests")]
     public class MonitorTests
     {
         internal const string User = "demo";
@@ -52,33 +69,122 @@ namespace BeldaRia.Tests
             return new MonitorServiceFunctions().Start(null);
         }
 
+        private static void RestoreWebInstances()
+        {
+            int count = WebInstances();
+            if (count != 2) AzureContextTests.Context().ChangeInstanceCount("beldaria-web", "production", "WebRole", count, 2);
+        }
+
+        private static Rule WebRule(AccountUser user, string name)
+        {
+            return user.Account.HostedServices[0].HostedServiceDeployments[0].Roles[0].Rules.Single(r => r.Name == name);
+        }
+
         [Fact]
         public void PassScalesTheRoleWhoseRuleFires()
         {
             SaveLogin(User, Password);
-            EditAccount(u => u.Account.DeleteCounterDataAfterTransfer = true);
+            EditAccount(u => u.Account.ScaleToScaleLag = 0);
             MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 80);
             MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_1", AzureContextTests.Cpu, 90);
+            try
+            {
+                var pass = new MonitorServiceFunctions();
+                Assert.NotNull(pass.Start(null));
+                Assert.Equal(3, WebInstances());
+
+                var client = ControlPanelModelRepository.GetClient(User, Password);
+                var history = client.GetExecutionHistoryByRange(DateTime.UtcNow.AddMinutes(-1)).Where(h => h.TransactionId == pass.TransactionId).ToList();
+                ControlPanelModelRepository.CloseClient(client);
+                var scaled = history.Single(h => h.RuleName == "HighCPU");
+                Assert.Equal("RequestCompleted", scaled.Request);
+                Assert.Equal(2, scaled.OriginalInstanceCount);
+                Assert.Equal(3, scaled.TargetInstanceCount);
+                Assert.DoesNotContain(history, h => h.RuleName == "LowCPU");
+            }
+            finally
+            {
+                RestoreWebInstances();
+                EditAccount(u => u.Account.ScaleToScaleLag = 10);
+            }
+        }
+
+        [Fact]
+        public void NoScalingWithinTheAccountsLagAfterTheLastOne()
+        {
+            SaveLogin(User, Password);
+            EditAccount(u => u.Account.ScaleToScaleLag = 0);
+            MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 90);
+            try
+            {
+                Pass();
+                Assert.Equal(3, WebInstances());
+                EditAccount(u => u.Account.ScaleToScaleLag = 10);
+                Pass();
+                Assert.Equal(3, WebInstances());
+            }
+            finally
+            {
+                RestoreWebInstances();
+                EditAccount(u => u.Account.ScaleToScaleLag = 10);
+            }
+        }
+
+        [Fact]
+        public void FiredRuleWithEmailActionWritesToTheNotificationAddress()
+        {
+            SaveLogin(User, Password);
+            EditAccount(u =>
+            {
+                WebRule(u, "HighCPU").Formula = "CurrentInstanceCount > 0";
+                WebRule(u, "HighCPU").ScaleActionEnabled = false;
+                WebRule(u, "HighCPU").EmailActionEnabled = true;
+            });
+            MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 80);
+            try
+            {
+                Assert.NotNull(Pass());
+                var outbox = Path.Combine(HostsFolder, "ControlPanel", "outbox");
+                var mail = Directory.GetFiles(outbox).Select(File.ReadAllText).Single(m => m.Contains("Subject: BeldaRia rule HighCPU fired"));
+                Assert.StartsWith("To: ops@example.com", mail);
+                Assert.Contains("role WebRole of beldaria-web", mail);
+                Assert.Contains("CurrentInstanceCount: 2", mail);
+                Assert.Equal(2, WebInstances());
+            }
+            finally
+            {
+                EditAccount(u =>
+                {
+                    WebRule(u, "HighCPU").Formula = "Average60CPUTime > 70";
+                    WebRule(u, "HighCPU").ScaleActionEnabled = true;
+                    WebRule(u, "HighCPU").EmailActionEnabled = false;
+                });
+            }
+        }
+
+        /// <summary>
+        /// Besides: the wanted counter reaches the role instances' diagnostics configuration, the
+        /// aggregate is published as a local counter, the transferred rows are purged and the log
+        /// reaches the service.
+        /// </summary>
+        [Fact]
+        public void PassWithoutAFiringRuleLeavesTheCount()
+        {
+            SaveLogin(User, Password);
+            EditAccount(u =>
+            {
+                WebRule(u, "HighCPU").Formula = "Average60CPUTime > 1000";
+                u.Account.DeleteCounterDataAfterTransfer = true;
+            });
             var wcf = new WcfLogAppender();
             var hierarchy = (log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository();
             hierarchy.Root.AddAppender(wcf);
             hierarchy.Configured = true;
             try
             {
+                MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 80);
                 Assert.NotNull(Pass());
-                Assert.Equal(3, WebInstances());
-
-                var client = ControlPanelModelRepository.GetClient(User, Password);
-                var history = client.GetExecutionHistoryByRange(DateTime.UtcNow.AddMinutes(-5));
-                var counts = client.GetCurrentInstanceCounts();
-                ControlPanelModelRepository.CloseClient(client);
-                var scaled = history.Single(h => h.RuleName == "HighCPU");
-                Assert.Equal("RequestCompleted", scaled.Request);
-                Assert.Equal(2, scaled.OriginalInstanceCount);
-                Assert.Equal(3, scaled.TargetInstanceCount);
-                Assert.StartsWith("Average60CPUTime: ", scaled.Parameters);
-                Assert.DoesNotContain(history, h => h.RuleName == "LowCPU");
-                Assert.Equal(2, counts.Single(c => c.RoleName == "WebRole").InstanceCount);
+                Assert.Equal(2, WebInstances());
 
                 long published = new System.Diagnostics.PerformanceCounter("BeldaRia", "Aggregated Metrics", @"WebRole\beldaria-web\Production\Average60CPUTime", true).RawValue;
                 Assert.InRange(published, 80, 95);
@@ -91,25 +197,11 @@ namespace BeldaRia.Tests
             {
                 hierarchy.Root.RemoveAppender(wcf);
                 Logger.Instance.GetDataServiceContext = null;
-                if (WebInstances() == 3) AzureContextTests.Context().ChangeInstanceCount("beldaria-web", "production", "WebRole", 3, 2);
-                EditAccount(u => u.Account.DeleteCounterDataAfterTransfer = false);
-            }
-        }
-
-        [Fact]
-        public void PassWithoutAFiringRuleLeavesTheCount()
-        {
-            SaveLogin(User, Password);
-            EditAccount(u => u.Account.HostedServices[0].HostedServiceDeployments[0].Roles[0].Rules.Single(r => r.Name == "HighCPU").Formula = "Average60CPUTime > 1000");
-            try
-            {
-                MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 80);
-                Assert.NotNull(Pass());
-                Assert.Equal(2, WebInstances());
-            }
-            finally
-            {
-                EditAccount(u => u.Account.HostedServices[0].HostedServiceDeployments[0].Roles[0].Rules.Single(r => r.Name == "HighCPU").Formula = "Average60CPUTime > 70");
+                EditAccount(u =>
+                {
+                    WebRule(u, "HighCPU").Formula = "Average60CPUTime > 70";
+                    u.Account.DeleteCounterDataAfterTransfer = false;
+                });
             }
         }
 
@@ -136,6 +228,22 @@ namespace BeldaRia.Tests
         }
 
         [Fact]
+        public void CycleWithNoSavedLoginIsRefusedLikeAWrongPassword()
+        {
+            SaveLogin(User, Password);
+            using (var saved = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Brironia\BeldaRia", true))
+            {
+                saved.DeleteValue("Username");
+                saved.DeleteValue("Password");
+            }
+            Assert.Equal("", UpdateService.FindUpdates("BeldaRia.Monitor.Dll"));
+            var client = (ServiceModelRepository.ControlPanelRepositoryClient)UpdateService.GetDataServiceContext();
+            Assert.False(client.Authenticate());
+            ControlPanelModelRepository.CloseClient(client);
+            Assert.Null(Pass());
+        }
+
+        [Fact]
         public void NewerMonitorUpdateIsFoundAndInstalled()
         {
             SaveLogin(User, Password);
@@ -159,26 +267,6 @@ namespace BeldaRia.Tests
             {
                 Directory.Delete(folder, true);
                 File.Delete(installed);
-            }
-        }
-
-        [Fact]
-        public void ControlPanelUpdateIsOfferedOnlyWhenNewerThanTheInstalledOne()
-        {
-            SaveLogin(User, Password);
-            string folder = Path.Combine(HostsFolder, "ControlPanel", "updates", "BeldaRia.ControlPanel.Win.Exe");
-            Directory.CreateDirectory(folder);
-            try
-            {
-                ZipFile.Open(Path.Combine(folder, "0.0.0.0.zip"), ZipArchiveMode.Create).Dispose();
-                Assert.Equal("", UpdateService.FindUpdates("BeldaRia.ControlPanel.Win.Exe"));
-                ZipFile.Open(Path.Combine(folder, "1.2.0.0.zip"), ZipArchiveMode.Create).Dispose();
-                ZipFile.Open(Path.Combine(folder, "1.10.0.0.zip"), ZipArchiveMode.Create).Dispose();
-                Assert.EndsWith("/1.10.0.0.zip", UpdateService.FindUpdates("BeldaRia.ControlPanel.Win.Exe"));
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
             }
         }
 

@@ -56,10 +56,13 @@ namespace BeldaRia.WcfProxy
                 _credentials = credentials;
             }
 
+            /// <summary>
+            /// A missing user name or password goes out empty, which the service refuses.
+            /// </summary>
             public object BeforeSendRequest(ref Message request, IClientChannel channel)
             {
-                request.Headers.Add(MessageHeader.CreateHeader("UserName", CredentialsNamespace, _credentials.UserName.UserName));
-                request.Headers.Add(MessageHeader.CreateHeader("Password", CredentialsNamespace, _credentials.UserName.Password));
+                request.Headers.Add(MessageHeader.CreateHeader("UserName", CredentialsNamespace, _credentials.UserName.UserName ?? string.Empty));
+                request.Headers.Add(MessageHeader.CreateHeader("Password", CredentialsNamespace, _credentials.UserName.Password ?? string.Empty));
                 return null;
             }
 
