@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.Launcher
 {
     partial class MainView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.labelStatus = new System.Windows.Forms.Label();

@@ -34,24 +34,6 @@ namespace BeldaRia.Model
         }
         private global::System.Guid _accountPlanID;
 
-        [DataMember]
-        public global::System.String Name
-        {
-            get
-            {
-                return _name;
-            }
-            set
-            {
-                if (_name != value)
-                {
-                    _name = value;
-                    OnPropertyChanged("Name");
-                }
-            }
-        }
-        private global::System.String _name;
-
         #endregion
 
         #region ChangeTracking
@@ -70,14 +52,6 @@ namespace BeldaRia.Model
             }
         }
     
-        protected virtual void OnNavigationPropertyChanged(String propertyName)
-        {
-            if (_propertyChanged != null)
-            {
-                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
         {
             add { _propertyChanged += value; }
@@ -97,59 +71,25 @@ namespace BeldaRia.Model
                 if (_changeTracker == null)
                 {
                     _changeTracker = new ObjectChangeTracker();
-                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
                 }
                 return _changeTracker;
             }
             set
             {
-                if(_changeTracker != null)
-                {
-                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
-                }
                 _changeTracker = value;
-                if(_changeTracker != null)
-                {
-                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
-                }
             }
         }
         private ObjectChangeTracker _changeTracker;
-
-        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
-        {
-            if (e.NewState == ObjectState.Deleted)
-            {
-                ClearNavigationProperties();
-            }
-        }
     
         #endregion
     
         #region Serialization Methods
-        protected bool IsDeserializing { get; private set; }
-
-        [global::System.Runtime.Serialization.OnDeserializing]
-        public void OnDeserializingMethod(StreamingContext context)
-        {
-            IsDeserializing = true;
-        }
 
         [global::System.Runtime.Serialization.OnDeserializedAttribute()]
         public void OnDeserializedMethod(StreamingContext context)
         {
-            IsDeserializing = false;
             ChangeTracker.ChangeTrackingEnabled = true;
         }
-        #endregion
-    
-        #region Navigation Fixup
-    
-        protected virtual void ClearNavigationProperties()
-        {
-
-        }
-
         #endregion
     
         #endregion

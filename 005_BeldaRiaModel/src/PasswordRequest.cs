@@ -34,42 +34,6 @@ namespace BeldaRia.Model
         }
         private global::System.Guid _passwordRequestID;
 
-        [DataMember]
-        public global::System.Guid UserID
-        {
-            get
-            {
-                return _userID;
-            }
-            set
-            {
-                if (_userID != value)
-                {
-                    _userID = value;
-                    OnPropertyChanged("UserID");
-                }
-            }
-        }
-        private global::System.Guid _userID;
-
-        [DataMember]
-        public global::System.DateTime RequestDate
-        {
-            get
-            {
-                return _requestDate;
-            }
-            set
-            {
-                if (_requestDate != value)
-                {
-                    _requestDate = value;
-                    OnPropertyChanged("RequestDate");
-                }
-            }
-        }
-        private global::System.DateTime _requestDate;
-
         #endregion
 
         #region ChangeTracking
@@ -88,14 +52,6 @@ namespace BeldaRia.Model
             }
         }
     
-        protected virtual void OnNavigationPropertyChanged(String propertyName)
-        {
-            if (_propertyChanged != null)
-            {
-                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-
         event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
         {
             add { _propertyChanged += value; }
@@ -115,59 +71,25 @@ namespace BeldaRia.Model
                 if (_changeTracker == null)
                 {
                     _changeTracker = new ObjectChangeTracker();
-                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
                 }
                 return _changeTracker;
             }
             set
             {
-                if(_changeTracker != null)
-                {
-                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
-                }
                 _changeTracker = value;
-                if(_changeTracker != null)
-                {
-                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
-                }
             }
         }
         private ObjectChangeTracker _changeTracker;
-
-        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
-        {
-            if (e.NewState == ObjectState.Deleted)
-            {
-                ClearNavigationProperties();
-            }
-        }
     
         #endregion
     
         #region Serialization Methods
-        protected bool IsDeserializing { get; private set; }
-
-        [global::System.Runtime.Serialization.OnDeserializing]
-        public void OnDeserializingMethod(StreamingContext context)
-        {
-            IsDeserializing = true;
-        }
 
         [global::System.Runtime.Serialization.OnDeserializedAttribute()]
         public void OnDeserializedMethod(StreamingContext context)
         {
-            IsDeserializing = false;
             ChangeTracker.ChangeTrackingEnabled = true;
         }
-        #endregion
-    
-        #region Navigation Fixup
-    
-        protected virtual void ClearNavigationProperties()
-        {
-
-        }
-
         #endregion
     
         #endregion

@@ -11,11 +11,6 @@ namespace BeldaRia.Model
     [KnownType(typeof(PerformanceCounterCategory))]
     public class PerformanceCounter : IObjectWithChangeTracker, INotifyPropertyChanged
     {
-        public override string ToString()
-        {
-            return Name;
-        }
-
         #region Primitive Properties
 
         [DataMember]

@@ -12,11 +12,6 @@ namespace BeldaRia.Model
     [KnownType(typeof(PerformanceCounterInstance))]
     public class PerformanceCounterCategory : IObjectWithChangeTracker, INotifyPropertyChanged
     {
-        public override string ToString()
-        {
-            return Name;
-        }
-
         #region Primitive Properties
 
         [DataMember]

@@ -66,6 +66,7 @@ namespace BeldaRia.Stubs
         {
             string user = Header("UserName"), password = Header("Password");
             bool known = File.ReadAllLines(Path.Combine(_folder, "users.txt"))
+                .Where(l => !l.StartsWith("#"))
                 .Select(l => l.Split(new[] { ' ' }, 2))
                 .Any(p => p.Length == 2 && p[0] == user && p[1] == password);
             return known ? user : null;
@@ -204,11 +205,14 @@ namespace BeldaRia.Stubs
         }
 
         /// <summary>
-        /// Queues an insert-or-replace of the entity, making its table first.
+        /// Queues an insert-or-replace of the entity under its partition key and the given row key,
+        /// making its table first.
         /// </summary>
-        private void Upsert(MetricsContext context, string table, object entity)
+        private void Upsert(MetricsContext context, string table, IStorageItem entity, string rowKey)
         {
             if (_tables.Add(table)) _storage.CreateCloudTableClient().CreateTableIfNotExist(table);
+            entity.PartitionKey = entity.GetPartitionKey();
+            entity.RowKey = rowKey;
             context.AttachTo(table, entity);
             context.UpdateObject(entity);
         }
@@ -229,36 +233,26 @@ namespace BeldaRia.Stubs
             bool lagging = GetExecutionHistoryByRange(now.AddMinutes(-user.Account.ScaleToScaleLag)).Any(h => h.Request == "RequestCompleted");
 
             var transfer = new TransferTransaction(user, transaction) { Version = version };
-            transfer.PartitionKey = transfer.GetPartitionKey();
-            transfer.RowKey = transfer.GetRowKey();
-            Upsert(context, MetricsContext.GetTableName(MetricsContext.TransferTransactionTableNameCore, now), transfer);
+            Upsert(context, MetricsContext.GetTableName(MetricsContext.TransferTransactionTableNameCore, now), transfer, transfer.GetRowKey());
             foreach (var raw in metrics)
             {
                 var row = new MetricStorageRaw(raw) { TransactionId = transaction };
-                row.PartitionKey = row.GetPartitionKey();
-                row.RowKey = row.GetRowKey();
-                Upsert(context, MetricsContext.GetTableName(MetricsContext.RawMetricsTableNameCore, raw.TimestampDate), row);
+                Upsert(context, MetricsContext.GetTableName(MetricsContext.RawMetricsTableNameCore, raw.TimestampDate), row, row.GetRowKey());
             }
             foreach (var count in instances)
             {
                 count.TransactionId = transaction;
                 count.TimestampTicks = count.TimestampDate.Ticks;
                 var current = new InstanceCountStatisticsStorage(count);
-                current.PartitionKey = current.GetPartitionKey();
-                current.RowKey = current.GetRowKeyForCurrentTable();
-                Upsert(context, MetricsContext.InstanceCountCurrentTableName, current);
+                Upsert(context, MetricsContext.InstanceCountCurrentTableName, current, current.GetRowKeyForCurrentTable());
                 var history = new InstanceCountStatisticsStorage(count);
-                history.PartitionKey = history.GetPartitionKey();
-                history.RowKey = history.GetRowKeyForHistoryTable();
-                Upsert(context, MetricsContext.GetTableName(MetricsContext.InstanceCountHistoryTableNameCore, count.TimestampDate), history);
+                Upsert(context, MetricsContext.GetTableName(MetricsContext.InstanceCountHistoryTableNameCore, count.TimestampDate), history, history.GetRowKeyForHistoryTable());
             }
             foreach (var deployment in deploymentContext)
             {
                 deployment.TransactionId = transaction;
                 var row = new DeploymentHistoryStorage(deployment);
-                row.PartitionKey = row.GetPartitionKey();
-                row.RowKey = row.GetRowKey();
-                Upsert(context, MetricsContext.GetTableName(MetricsContext.DeploymentsHistoryTableNameCore, deployment.TimestampDate), row);
+                Upsert(context, MetricsContext.GetTableName(MetricsContext.DeploymentsHistoryTableNameCore, deployment.TimestampDate), row, row.GetRowKey());
             }
             context.SaveChanges();
 
@@ -375,13 +369,9 @@ namespace BeldaRia.Stubs
                 item.TransactionId = transactionId;
                 item.TimestampTicks = item.TimestampDate.Ticks;
                 var history = new RuleExecutionHistoryStorage(item);
-                history.PartitionKey = history.GetPartitionKey();
-                history.RowKey = history.GetRowKeyForHistoryTable();
-                Upsert(context, MetricsContext.GetTableName(MetricsContext.RuleExecutionHistoryTableNameCore, item.TimestampDate), history);
+                Upsert(context, MetricsContext.GetTableName(MetricsContext.RuleExecutionHistoryTableNameCore, item.TimestampDate), history, history.GetRowKeyForHistoryTable());
                 var current = new RuleExecutionHistoryStorage(item);
-                current.PartitionKey = current.GetPartitionKey();
-                current.RowKey = current.GetRowKeyForCurrentTable();
-                Upsert(context, MetricsContext.RuleExecutionCurrentTableName, current);
+                Upsert(context, MetricsContext.RuleExecutionCurrentTableName, current, current.GetRowKeyForCurrentTable());
             }
             context.SaveChanges();
         }

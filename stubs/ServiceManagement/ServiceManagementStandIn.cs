@@ -90,12 +90,20 @@ namespace BeldaRia.Stubs
             return subscription.HostedServices.FirstOrDefault(s => s.ServiceName == serviceName) ?? Fail<HostedService>(HttpStatusCode.NotFound);
         }
 
+        /// <summary>
+        /// The service without its deployments.
+        /// </summary>
+        private static HostedService Summary(HostedService service)
+        {
+            return new HostedService { ServiceName = service.ServiceName, Url = service.Url };
+        }
+
         public HostedServiceList ListHostedServices(string subscriptionId)
         {
             var subscription = Find(subscriptionId);
             if (subscription == null) return null;
             var list = new HostedServiceList();
-            list.AddRange(subscription.HostedServices.Select(s => new HostedService { ServiceName = s.ServiceName, Url = s.Url }));
+            list.AddRange(subscription.HostedServices.Select(Summary));
             return list;
         }
 
@@ -168,7 +176,7 @@ namespace BeldaRia.Stubs
             var subscription = Find(subscriptionId);
             if (subscription == null) return null;
             var list = new StorageServiceList();
-            list.AddRange(subscription.StorageServices.Select(s => new StorageService { ServiceName = s.ServiceName, Url = s.Url }));
+            list.AddRange(subscription.StorageServices.Select(s => new StorageService { ServiceName = s.ServiceName }));
             return list;
         }
 

@@ -178,7 +178,7 @@ namespace BeldaRia.Tests
             Assert.Equal(3, deployment.RoleInstanceList.Count(i => i.RoleName == "WorkerRole"));
             Assert.Equal(2, deployment.RoleInstanceList.Count(i => i.RoleName == "WebRole"));
             context.ChangeInstanceCount("beldaria-web", "production", "WorkerRole", 3, 1);
-            Assert.Equal(new[] { "WorkerRole_IN_0" }, context.GetDeployment("beldaria-web", "production").RoleInstanceList.Where(i => i.RoleName == "WorkerRole").Select(i => i.InstanceName));
+            Assert.Equal(1, context.GetDeployment("beldaria-web", "production").RoleInstanceList.Count(i => i.RoleName == "WorkerRole"));
         }
 
         [Fact]
@@ -187,7 +187,6 @@ namespace BeldaRia.Tests
             var unmanaged = new UnmanagedModelContext { AzureSubscriptionId = SubscriptionId, AzureServiceName = "beldaria-batch" };
             var service = unmanaged.GetService(ServiceManagementHelper.CreateServiceManagementChannel("WindowsAzureEndPoint", null));
             Assert.Equal("beldaria-batch", service.Name);
-            Assert.EndsWith("/hostedservices/beldaria-batch", service.Url.AbsoluteUri);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BeldaRia.ControlPanel.Win;
@@ -7,6 +8,7 @@ using BeldaRia.ControlPanel.Win.UI.Controls;
 using BeldaRia.ControlPanel.Win.UI.ServiceWizard;
 using BeldaRia.ControlPanel.Win.UI.SettingsWizard;
 using BeldaRia.Model;
+using BeldaRia.Model.Logging;
 using BeldaRia.Model.Metrics;
 using BeldaRia.WcfProxy;
 using Xunit;
@@ -103,17 +105,6 @@ namespace BeldaRia.Tests
                 Assert.Same(rules, Controller.ShowRules(role));
                 Assert.Same(rules, Controller.GetActiveDocument());
                 Assert.IsType<ManagedMetricListView>(Controller.ShowMetricManagement(role));
-                Assert.IsType<RoleMetricsView>(Controller.ShowRoleMetrics(role));
-                Assert.IsType<RoleView>(Controller.ShowRole(role));
-                Assert.IsType<SystemSettingsView>(Controller.ShowDashboardSystemSettings());
-                Assert.IsType<DashboardPerfmonView>(Controller.ShowDashboardPerfmon());
-                Assert.IsType<FeedbackView>(Controller.ShowFeedbackView());
-                Assert.IsType<SystemErrorsView>(Controller.ShowSystemErrors());
-                Assert.IsType<DashboardView>(Controller.ShowSystemDashboard());
-
-                Controller.SubmitFeedback("Scaling", "Works for us");
-                var outbox = System.IO.Path.Combine(MonitorTests.HostsFolder, "ControlPanel", "outbox");
-                Assert.Contains(System.IO.Directory.GetFiles(outbox).Select(System.IO.File.ReadAllText), m => m.Contains("Subject: Scaling") && m.Contains("Works for us"));
             }
             finally
             {
@@ -135,7 +126,9 @@ namespace BeldaRia.Tests
                 var client = ControlPanelModelRepository.GetClient(MonitorTests.User, MonitorTests.Password);
                 var stored = client.GetClientData();
                 ControlPanelModelRepository.CloseClient(client);
-                Assert.Equal(upper + 1, stored.Account.HostedServices.Single(s => s.Name == "beldaria-web").HostedServiceDeployments[0].Roles.Single(r => r.Name == "WebRole").UpperInstanceLimit);
+                var storedRole = stored.Account.HostedServices.Single(s => s.Name == "beldaria-web").HostedServiceDeployments[0].Roles.Single(r => r.Name == "WebRole");
+                Assert.Equal(upper + 1, storedRole.UpperInstanceLimit);
+                Assert.Same(storedRole, storedRole.Rules[0].Role);
             }
             finally
             {
@@ -169,20 +162,95 @@ namespace BeldaRia.Tests
         }
 
         [Fact]
-        public void ChartsGroupTheCountsPerRole()
+        public void FeedbackReachesTheService()
         {
-            var counts = new[]
+            SignIn();
+            Controller.SubmitFeedback("Scaling", "Works for us");
+            var outbox = Path.Combine(MonitorTests.HostsFolder, "ControlPanel", "outbox");
+            Assert.Contains(Directory.GetFiles(outbox).Select(File.ReadAllText), m => m.Contains("Subject: Scaling") && m.Contains("Works for us"));
+        }
+
+        [Fact]
+        public void RuleDialogWritesTheRule()
+        {
+            var role = ModelTests.NewRole();
+            role.CreateRoleMetric().Name = "Average60CPUTime";
+            var rule = role.CreateRule();
+            var view = new RuleView { ObjectContext = rule, RoleMetrics = role.RoleMetrics, TimeZoneName = "UTC" };
+            view.Populate();
+            view.Show();
+            var ok = (Button)view.Controls.Find("buttonOK", true)[0];
+            ok.PerformClick();
+            Assert.NotEqual(DialogResult.OK, view.DialogResult);
+
+            view.Controls.Find("textName", true)[0].Text = "HighCPU";
+            view.Controls.Find("textFormula", true)[0].Text = "Average60CPUTime > 70";
+            ((CheckBox)view.Controls.Find("checkScale", true)[0]).Checked = true;
+            ((ComboBox)view.Controls.Find("comboScaleType", true)[0]).SelectedItem = InstanceScaleType.List.First(t => t.InstanceScale == InstanceScaleType.EnumInstanceScaleType.IncreaseCount);
+            ((NumericUpDown)view.Controls.Find("numericScaleValue", true)[0]).Value = 2;
+            ((CheckBox)view.Controls.Find("checkEmail", true)[0]).Checked = true;
+            ok.PerformClick();
+            view.Close();
+            Assert.Equal(DialogResult.OK, view.DialogResult);
+            Assert.Equal("HighCPU", rule.Name);
+            Assert.Equal("Average60CPUTime > 70", rule.Formula);
+            Assert.True(rule.ScaleActionEnabled);
+            Assert.Equal(InstanceScaleType.EnumInstanceScaleType.IncreaseCount, rule.ScaleActionType);
+            Assert.Equal(2, rule.ScaleActionValue);
+            Assert.True(rule.EmailActionEnabled);
+        }
+
+        /// <summary>
+        /// The counts and the history are recorded through the service as the monitor records them.
+        /// </summary>
+        [Fact]
+        public void DashboardLoadsTheCountsAndTheRuleHistoryFromTheService()
+        {
+            SignIn();
+            var role = WebRole();
+            var client = ControlPanelModelRepository.GetClient(MonitorTests.User, MonitorTests.Password);
+            MetricSerializableCalculated[] aggregated;
+            Guid transaction;
+            var count = new InstanceCountStatisticsSerializable { AccountId = Controller.ClientData.AccountID, ServiceName = "beldaria-web", DeploymentName = "Production", DeploymentId = role.HostedServiceDeploymentID, RoleName = "WebRole", RoleId = role.RoleID, InstanceCount = 2, TimestampDate = DateTime.UtcNow };
+            client.ProcessMetrics(out aggregated, out transaction, new MetricSerializableRaw[0], new[] { count }, new DeploymentHistorySerializable[0], "1.0");
+            var history = new RuleExecutionHistorySerializable { ServiceName = "beldaria-web", DeploymentName = "Production", DeploymentId = role.HostedServiceDeploymentID, RoleName = "WebRole", RoleId = role.RoleID, RuleName = "DashboardRule", Request = "RequestIgnored", OriginalInstanceCount = 2, TargetInstanceCount = 2, TimestampDate = DateTime.UtcNow };
+            client.RecordScalingEvents(new[] { history }, transaction);
+            ControlPanelModelRepository.CloseClient(client);
+
+            var view = new DashboardView();
+            view.Show();
+            view.Populate();
+            var list = (ListView)view.Controls.Find("listViewRuleExecutionHistory", true)[0];
+            var chart = (CurrentInstanceCountsChart)view.Controls.Find("currentInstanceCountsChart", true)[0];
+            for (int i = 0; i < 300 && list.Items.Cast<ListViewItem>().All(n => n.SubItems[2].Text != "DashboardRule"); i++)
             {
-                new InstanceCountStatisticsSerializable { RoleId = Guid.Empty, ServiceName = "svc", DeploymentName = "Production", RoleName = "Web", InstanceCount = 2, TimestampTicks = 1, TimestampDate = new DateTime(2026, 1, 1, 10, 0, 0) },
-                new InstanceCountStatisticsSerializable { RoleId = Guid.Empty, ServiceName = "svc", DeploymentName = "Production", RoleName = "Web", InstanceCount = 3, TimestampTicks = 2, TimestampDate = new DateTime(2026, 1, 1, 11, 0, 0) },
-                new InstanceCountStatisticsSerializable { RoleId = Guid.NewGuid(), ServiceName = "svc", DeploymentName = "Production", RoleName = "Worker", InstanceCount = 1, TimestampTicks = 1, TimestampDate = new DateTime(2026, 1, 1, 10, 0, 0) }
-            };
-            var current = new CurrentInstanceCountsChart();
-            current.Populate(counts);
-            Assert.Equal(new[] { @"svc\Production\Web=3", @"svc\Production\Worker=1" }, current.Counts.Select(c => c.Key + "=" + c.Value));
-            var history = new HistoricalInstanceCountsChart();
-            history.Populate(counts);
-            Assert.Equal(new[] { 2, 3 }, history.Series[@"svc\Production\Web"].Select(p => p.Value));
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            view.Close();
+            Assert.Contains(list.Items.Cast<ListViewItem>(), n => n.SubItems[2].Text == "DashboardRule");
+            Assert.Contains(chart.Counts, c => c.Key == @"beldaria-web\Production\WebRole" && c.Value == 2);
+        }
+
+        [Fact]
+        public void SystemLogShowsTheEntriesOfTheLogFile()
+        {
+            var hierarchy = (log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository();
+            log4net.Config.XmlConfigurator.Configure(hierarchy, new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BeldaRia.ControlPanel.Win.exe.config")));
+            try
+            {
+                string message = "Connection check " + Guid.NewGuid();
+                Logger.Instance.WriteError<ControlPanelTests>(message);
+                var view = new SystemErrorsView();
+                view.Populate();
+                var entry = ((ListView)view.Controls.Find("listLog", true)[0]).Items[0];
+                Assert.Equal("ERROR", entry.SubItems[1].Text);
+                Assert.Equal(message, entry.SubItems[3].Text);
+            }
+            finally
+            {
+                hierarchy.ResetConfiguration();
+            }
         }
     }
 }

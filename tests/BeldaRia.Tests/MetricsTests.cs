@@ -19,10 +19,14 @@ namespace BeldaRia.Tests
         internal const string StorageKey = "QmVsZGFSaWEgc2FtcGxlIHN0b3JhZ2UgYWNjb3VudCBrZXksIHNlcnZlZCBieSBBenVyaXRlIG9uIGxvb3BiYWNrLg==";
         internal const string ConnectionString = "AccountName=" + StorageName + ";AccountKey=" + StorageKey + ";DefaultEndpointsProtocol=http";
 
+        /// <summary>
+        /// The sample storage account at the endpoints that App.config names.
+        /// </summary>
         internal static Microsoft.WindowsAzure.Storage.CloudStorageAccount Storage()
         {
+            var account = Microsoft.WindowsAzure.CloudStorageAccount.Parse(ConnectionString);
             return new Microsoft.WindowsAzure.Storage.CloudStorageAccount(new Microsoft.WindowsAzure.Storage.Auth.StorageCredentials(StorageName, StorageKey),
-                new Uri("http://127.0.0.1:10000/" + StorageName), new Uri("http://127.0.0.1:10001/" + StorageName), new Uri("http://127.0.0.1:10002/" + StorageName), null);
+                account.BlobEndpoint, account.QueueEndpoint, account.TableEndpoint, null);
         }
 
         internal static void WriteCounter(string deploymentId, string role, string instance, string counter, double value)
@@ -116,7 +120,8 @@ namespace BeldaRia.Tests
             raw.PartitionKey = raw.GetPartitionKey();
             raw.RowKey = raw.GetRowKey();
             var writer = new MetricsContext(account.TableEndpoint.AbsoluteUri, account.Credentials);
-            writer.AddObject(table, raw);
+            writer.AttachTo(table, raw);
+            writer.UpdateObject(raw);
             writer.SaveChanges();
 
             var reader = new MetricsContext(account.TableEndpoint.AbsoluteUri, account.Credentials);

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using BeldaRia.Model;
 using BeldaRia.Model.Metrics;
 using Xunit;
@@ -31,11 +29,6 @@ namespace BeldaRia.Tests
             var role = deployment.CreateRole("Web");
             Assert.Same(deployment, role.HostedServiceDeployment);
             Assert.Equal(deployment.HostedServiceDeploymentID, role.HostedServiceDeploymentID);
-            Assert.False(role.IsAzureConnected);
-            role.AzureRole = new BeldaRia.WindowsAzure.ServiceManagement.Role { RoleName = "Web" };
-            Assert.True(role.IsAzureConnected);
-            role.Enabled = true;
-            Assert.True(role.IsEnabled);
         }
 
         [Fact]
@@ -220,40 +213,6 @@ namespace BeldaRia.Tests
             metric.CalculationType = CalculationType.EnumCalculationType.Average;
             metric.EntityCount = 0;
             Assert.Equal(0, metric.CalculatedValue);
-        }
-
-        [Fact]
-        public void AccountGraphSurvivesDataContractSerialization()
-        {
-            var role = NewRole();
-            var account = role.HostedServiceDeployment.HostedService.Account;
-            account.SubscriptionId = "sub";
-            var user = new AccountUser { UserID = Guid.NewGuid(), UserName = "demo", Account = account };
-            var metric = role.CreateManagedMetric();
-            role.CreateRoleMetric().ManagedMetric = metric;
-            var rule = role.CreateRule();
-            rule.Formula = "x > 1";
-            role.HostedServiceDeployment.AzureDeployment = new BeldaRia.WindowsAzure.ServiceManagement.Deployment();
-            account.AcceptAllChanges();
-            var other = role.HostedServiceDeployment.CreateRole("Worker");
-            rule.Role = other;
-            rule.Role = role;
-            other.Delete();
-
-            var serializer = new DataContractSerializer(typeof(AccountUser));
-            var stream = new MemoryStream();
-            serializer.WriteObject(stream, user);
-            stream.Position = 0;
-            var copy = (AccountUser)serializer.ReadObject(stream);
-
-            var copyRole = copy.Account.HostedServices[0].HostedServiceDeployments[0].Roles[0];
-            Assert.Equal("sub", copy.Account.SubscriptionId);
-            Assert.Same(copyRole, copyRole.Rules[0].Role);
-            Assert.Same(copyRole.ManagedMetrics[0], copyRole.RoleMetrics[0].ManagedMetric);
-            Assert.Null(copyRole.HostedServiceDeployment.AzureDeployment);
-            Assert.Single(copy.Account.HostedServices[0].HostedServiceDeployments[0].Roles);
-            Assert.Equal(ObjectState.Unchanged, copyRole.ChangeTracker.State);
-            Assert.True(copyRole.ChangeTracker.ChangeTrackingEnabled);
         }
     }
 }

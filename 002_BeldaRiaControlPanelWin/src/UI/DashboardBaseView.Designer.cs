@@ -2,18 +2,26 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class DashboardBaseView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.refreshTimer = new System.Timers.Timer();
             this.backgroundWorker = new System.ComponentModel.BackgroundWorker();
+            this.components.Add(this.refreshTimer);
+            this.components.Add(this.backgroundWorker);
             ((System.ComponentModel.ISupportInitialize)(this.refreshTimer)).BeginInit();
             this.SuspendLayout();
-            // 
-            // refreshTimer
-            // 
-            this.refreshTimer.Interval = 60000D;
-            this.refreshTimer.SynchronizingObject = this;
-            this.refreshTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.RefreshTimer_Elapsed);
             // 
             // backgroundWorker
             // 

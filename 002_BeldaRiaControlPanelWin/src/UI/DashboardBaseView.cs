@@ -45,13 +45,5 @@ namespace BeldaRia.ControlPanel.Win.UI
                 Controller.DisplayError(e.Error);
             }
         }
-
-        private void RefreshTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
-        {
-            if (!backgroundWorker.IsBusy)
-            {
-                backgroundWorker.RunWorkerAsync();
-            }
-        }
     }
 }

@@ -2,11 +2,24 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class FeedbackView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.textTitle = new System.Windows.Forms.TextBox();
             this.textBody = new System.Windows.Forms.TextBox();
             this.buttonSend = new System.Windows.Forms.Button();
+            this.labelTitle = new System.Windows.Forms.Label();
+            this.labelText = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // textTitle
@@ -28,12 +41,24 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.buttonSend.Text = "&Send";
             this.buttonSend.Click += new System.EventHandler(this.buttonSend_Click);
             // 
+            // labelTitle
+            // 
+            this.labelTitle.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelTitle.Name = "labelTitle";
+            this.labelTitle.Text = "Title";
+            // 
+            // labelText
+            // 
+            this.labelText.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelText.Name = "labelText";
+            this.labelText.Text = "Text";
+            // 
             // FeedbackView
             // 
             this.Controls.Add(this.textBody);
-            this.Controls.Add(new System.Windows.Forms.Label { Text = "Text", Dock = System.Windows.Forms.DockStyle.Top });
+            this.Controls.Add(this.labelText);
             this.Controls.Add(this.textTitle);
-            this.Controls.Add(new System.Windows.Forms.Label { Text = "Title", Dock = System.Windows.Forms.DockStyle.Top });
+            this.Controls.Add(this.labelTitle);
             this.Controls.Add(this.buttonSend);
             this.Name = "FeedbackView";
             this.Text = "Feedback";
@@ -44,5 +69,7 @@ namespace BeldaRia.ControlPanel.Win.UI
         private System.Windows.Forms.TextBox textTitle;
         private System.Windows.Forms.TextBox textBody;
         private System.Windows.Forms.Button buttonSend;
+        private System.Windows.Forms.Label labelTitle;
+        private System.Windows.Forms.Label labelText;
     }
 }

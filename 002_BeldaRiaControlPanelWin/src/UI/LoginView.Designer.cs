@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class LoginView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.layout = new System.Windows.Forms.TableLayoutPanel();
@@ -10,6 +21,8 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.checkRemember = new System.Windows.Forms.CheckBox();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
+            this.labelUserName = new System.Windows.Forms.Label();
+            this.labelPassword = new System.Windows.Forms.Label();
             this.layout.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -18,9 +31,9 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.layout.ColumnCount = 2;
             this.layout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 100F));
             this.layout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.layout.Controls.Add(new System.Windows.Forms.Label { Text = "User name", AutoSize = true }, 0, 0);
+            this.layout.Controls.Add(this.labelUserName, 0, 0);
             this.layout.Controls.Add(this.textUsername, 1, 0);
-            this.layout.Controls.Add(new System.Windows.Forms.Label { Text = "Password", AutoSize = true }, 0, 1);
+            this.layout.Controls.Add(this.labelPassword, 0, 1);
             this.layout.Controls.Add(this.textPassword, 1, 1);
             this.layout.Controls.Add(this.checkRemember, 1, 2);
             this.layout.Controls.Add(this.buttonOK, 0, 3);
@@ -59,6 +72,18 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Text = "Cancel";
             // 
+            // labelUserName
+            // 
+            this.labelUserName.AutoSize = true;
+            this.labelUserName.Name = "labelUserName";
+            this.labelUserName.Text = "User name";
+            // 
+            // labelPassword
+            // 
+            this.labelPassword.AutoSize = true;
+            this.labelPassword.Name = "labelPassword";
+            this.labelPassword.Text = "Password";
+            // 
             // LoginView
             // 
             this.AcceptButton = this.buttonOK;
@@ -82,5 +107,7 @@ namespace BeldaRia.ControlPanel.Win.UI
         private System.Windows.Forms.CheckBox checkRemember;
         private System.Windows.Forms.Button buttonOK;
         private System.Windows.Forms.Button buttonCancel;
+        private System.Windows.Forms.Label labelUserName;
+        private System.Windows.Forms.Label labelPassword;
     }
 }

@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class RoleMetricsView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.listMetrics = new System.Windows.Forms.ListView();
@@ -32,10 +43,19 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.buttons.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.buttons.Name = "buttons";
             this.buttons.Size = new System.Drawing.Size(600, 34);
+            // 
+            // buttonAdd
+            // 
             this.buttonAdd.Text = "&Add...";
             this.buttonAdd.Click += new System.EventHandler(this.buttonAdd_Click);
+            // 
+            // buttonEdit
+            // 
             this.buttonEdit.Text = "&Edit...";
             this.buttonEdit.Click += new System.EventHandler(this.buttonEdit_Click);
+            // 
+            // buttonDelete
+            // 
             this.buttonDelete.Text = "&Delete";
             this.buttonDelete.Click += new System.EventHandler(this.buttonDelete_Click);
             // 

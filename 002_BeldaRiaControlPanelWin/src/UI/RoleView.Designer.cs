@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class RoleView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.layout = new System.Windows.Forms.TableLayoutPanel();
@@ -9,6 +20,8 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.checkEnabled = new System.Windows.Forms.CheckBox();
             this.numericLower = new System.Windows.Forms.NumericUpDown();
             this.numericUpper = new System.Windows.Forms.NumericUpDown();
+            this.labelLowerInstanceLimit = new System.Windows.Forms.Label();
+            this.labelUpperInstanceLimit = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.numericLower)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.numericUpper)).BeginInit();
             this.layout.SuspendLayout();
@@ -21,9 +34,9 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.layout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 120F));
             this.layout.Controls.Add(this.labelRole, 0, 0);
             this.layout.Controls.Add(this.checkEnabled, 0, 1);
-            this.layout.Controls.Add(new System.Windows.Forms.Label { Text = "Lower instance limit", AutoSize = true }, 0, 2);
+            this.layout.Controls.Add(this.labelLowerInstanceLimit, 0, 2);
             this.layout.Controls.Add(this.numericLower, 1, 2);
-            this.layout.Controls.Add(new System.Windows.Forms.Label { Text = "Upper instance limit", AutoSize = true }, 0, 3);
+            this.layout.Controls.Add(this.labelUpperInstanceLimit, 0, 3);
             this.layout.Controls.Add(this.numericUpper, 1, 3);
             this.layout.Dock = System.Windows.Forms.DockStyle.Fill;
             this.layout.Name = "layout";
@@ -55,6 +68,18 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.numericUpper.Name = "numericUpper";
             this.numericUpper.ValueChanged += new System.EventHandler(this.Value_Changed);
             // 
+            // labelLowerInstanceLimit
+            // 
+            this.labelLowerInstanceLimit.AutoSize = true;
+            this.labelLowerInstanceLimit.Name = "labelLowerInstanceLimit";
+            this.labelLowerInstanceLimit.Text = "Lower instance limit";
+            // 
+            // labelUpperInstanceLimit
+            // 
+            this.labelUpperInstanceLimit.AutoSize = true;
+            this.labelUpperInstanceLimit.Name = "labelUpperInstanceLimit";
+            this.labelUpperInstanceLimit.Text = "Upper instance limit";
+            // 
             // RoleView
             // 
             this.Controls.Add(this.layout);
@@ -72,5 +97,7 @@ namespace BeldaRia.ControlPanel.Win.UI
         private System.Windows.Forms.CheckBox checkEnabled;
         private System.Windows.Forms.NumericUpDown numericLower;
         private System.Windows.Forms.NumericUpDown numericUpper;
+        private System.Windows.Forms.Label labelLowerInstanceLimit;
+        private System.Windows.Forms.Label labelUpperInstanceLimit;
     }
 }

@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class SplashView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.labelProduct = new System.Windows.Forms.Label();

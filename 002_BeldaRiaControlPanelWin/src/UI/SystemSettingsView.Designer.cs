@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class SystemSettingsView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.flow = new System.Windows.Forms.FlowLayoutPanel();
@@ -23,32 +34,53 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.flow.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flow.Name = "flow";
             this.flow.Padding = new System.Windows.Forms.Padding(8);
-            // 
-            // labelStatus, labelStartup
-            // 
-            this.labelStatus.Size = new System.Drawing.Size(600, 23);
             this.flow.SetFlowBreak(this.labelStatus, true);
             this.flow.SetFlowBreak(this.buttonRestart, true);
-            this.labelStartup.Size = new System.Drawing.Size(600, 23);
             this.flow.SetFlowBreak(this.labelStartup, true);
             this.flow.SetFlowBreak(this.buttonStartup, true);
             // 
-            // buttons
+            // labelStatus
+            // 
+            this.labelStatus.Size = new System.Drawing.Size(600, 23);
+            // 
+            // buttonStart
             // 
             this.buttonStart.Text = "&Start";
             this.buttonStart.Click += new System.EventHandler(this.buttonStart_Click);
+            // 
+            // buttonStop
+            // 
             this.buttonStop.Text = "S&top";
             this.buttonStop.Click += new System.EventHandler(this.buttonStop_Click);
+            // 
+            // buttonRestart
+            // 
             this.buttonRestart.Text = "&Restart";
             this.buttonRestart.Click += new System.EventHandler(this.buttonRestart_Click);
+            // 
+            // labelStartup
+            // 
+            this.labelStartup.Size = new System.Drawing.Size(600, 23);
+            // 
+            // comboStartup
+            // 
             this.comboStartup.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboStartup.Items.AddRange(new object[] { "Automatic", "Manual", "Disabled" });
+            // 
+            // buttonStartup
+            // 
             this.buttonStartup.AutoSize = true;
             this.buttonStartup.Text = "Set startup type";
             this.buttonStartup.Click += new System.EventHandler(this.buttonStartup_Click);
+            // 
+            // buttonConnection
+            // 
             this.buttonConnection.AutoSize = true;
             this.buttonConnection.Text = "Azure &connection...";
             this.buttonConnection.Click += new System.EventHandler(this.buttonConnection_Click);
+            // 
+            // buttonLocal
+            // 
             this.buttonLocal.AutoSize = true;
             this.buttonLocal.Text = "&Local monitor settings...";
             this.buttonLocal.Click += new System.EventHandler(this.buttonLocal_Click);

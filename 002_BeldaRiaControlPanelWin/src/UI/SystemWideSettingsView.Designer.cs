@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI
 {
     partial class SystemWideSettingsView
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.layout = new System.Windows.Forms.TableLayoutPanel();
@@ -10,6 +21,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.checkRemember = new System.Windows.Forms.CheckBox();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
+            this.labelMonitoringFrequency = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.numericFrequency)).BeginInit();
             this.layout.SuspendLayout();
             this.SuspendLayout();
@@ -19,7 +31,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.layout.ColumnCount = 2;
             this.layout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 240F));
             this.layout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.layout.Controls.Add(new System.Windows.Forms.Label { Text = "Monitoring frequency (seconds, 60 to 3000)", AutoSize = true }, 0, 0);
+            this.layout.Controls.Add(this.labelMonitoringFrequency, 0, 0);
             this.layout.Controls.Add(this.numericFrequency, 1, 0);
             this.layout.Controls.Add(this.checkDisableErrorReporting, 0, 1);
             this.layout.Controls.Add(this.checkRemember, 0, 2);
@@ -61,6 +73,12 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Text = "Cancel";
             // 
+            // labelMonitoringFrequency
+            // 
+            this.labelMonitoringFrequency.AutoSize = true;
+            this.labelMonitoringFrequency.Name = "labelMonitoringFrequency";
+            this.labelMonitoringFrequency.Text = "Monitoring frequency (seconds, 60 to 3000)";
+            // 
             // SystemWideSettingsView
             // 
             this.AcceptButton = this.buttonOK;
@@ -83,5 +101,6 @@ namespace BeldaRia.ControlPanel.Win.UI
         private System.Windows.Forms.CheckBox checkRemember;
         private System.Windows.Forms.Button buttonOK;
         private System.Windows.Forms.Button buttonCancel;
+        private System.Windows.Forms.Label labelMonitoringFrequency;
     }
 }

@@ -50,9 +50,6 @@ namespace BeldaRia.WindowsAzure.ServiceManagement
 		[DataMember(Order = 4, EmitDefaultValue = false)]
 		public string Status { get; set; }
 
-		[DataMember(Order = 5, EmitDefaultValue = false)]
-		public Uri Url { get; set; }
-
 		[DataMember(Order = 6, EmitDefaultValue = false)]
 		public string Configuration { get; set; }
 
@@ -101,9 +98,6 @@ namespace BeldaRia.WindowsAzure.ServiceManagement
 	[DataContract(Namespace = Constants.ServiceManagementNS)]
 	public class StorageService
 	{
-		[DataMember(Order = 1, EmitDefaultValue = false)]
-		public Uri Url { get; set; }
-
 		[DataMember(Order = 2, EmitDefaultValue = false)]
 		public string ServiceName { get; set; }
 
@@ -116,9 +110,6 @@ namespace BeldaRia.WindowsAzure.ServiceManagement
 	{
 		[DataMember(Order = 1)]
 		public string Primary { get; set; }
-
-		[DataMember(Order = 2)]
-		public string Secondary { get; set; }
 	}
 
 	[DataContract(Name = "ChangeConfiguration", Namespace = Constants.ServiceManagementNS)]

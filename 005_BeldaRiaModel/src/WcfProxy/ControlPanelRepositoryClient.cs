@@ -33,9 +33,6 @@ namespace BeldaRia.WcfProxy
             PerformanceCounter[] GetPerformanceCounters(string categoryName);
 
             [OperationContract]
-            AccountPlan[] GetAccountPlans();
-
-            [OperationContract]
             DateTime GetAccountTimestamp(Guid accountId);
 
             [OperationContract]
@@ -102,11 +99,6 @@ namespace BeldaRia.WcfProxy
             public PerformanceCounter[] GetPerformanceCounters(string categoryName)
             {
                 return Calls.GetPerformanceCounters(categoryName);
-            }
-
-            public AccountPlan[] GetAccountPlans()
-            {
-                return Calls.GetAccountPlans();
             }
 
             public DateTime GetAccountTimestamp(Guid accountId)

@@ -2,6 +2,17 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
 {
     partial class SettingsConnectionVerification
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.textResult = new System.Windows.Forms.TextBox();

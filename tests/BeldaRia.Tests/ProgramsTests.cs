@@ -1,0 +1,73 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BeldaRia.ControlPanel.Agent;
+using Xunit;
+
+namespace BeldaRia.Tests
+{
+    /// <summary>
+    /// The tray agent and the launcher start the other programs from their own folder, as
+    /// processes under Mono (which Process.GetProcessesByName does not see, so /proc is read).
+    /// </summary>
+    public class ProgramsTests : IDisposable
+    {
+        private static int[] Running(string program)
+        {
+            return Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(n => n.All(char.IsDigit))
+                .Where(n => { try { return File.ReadAllText("/proc/" + n + "/cmdline").Contains(program); } catch (IOException) { return false; } })
+                .Select(int.Parse).Where(pid => pid != Process.GetCurrentProcess().Id).ToArray();
+        }
+
+        private static bool WaitFor(string program)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                if (Running(program).Any()) return true;
+                System.Threading.Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Ends what a test started.
+        /// </summary>
+        public void Dispose()
+        {
+            System.Threading.Thread.Sleep(500);
+            foreach (int pid in Running("BeldaRia.ControlPanel."))
+            {
+                try { Process.GetProcessById(pid).Kill(); } catch (Exception) { }
+            }
+        }
+
+        private static void Click(AgentMain agent, string menu)
+        {
+            ((ToolStripMenuItem)typeof(AgentMain).GetField(menu, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent)).PerformClick();
+        }
+
+        [Fact]
+        public void AgentOpensTheControlPanelThroughTheLauncherAndExits()
+        {
+            MonitorTests.SaveLogin(MonitorTests.User, MonitorTests.Password);
+            var agent = new AgentMain();
+            Click(agent, "menuControlPanel");
+            Assert.True(WaitFor("BeldaRia.ControlPanel.Win.Launcher.exe"));
+
+            Click(agent, "menuExit");
+            Assert.False(((NotifyIcon)typeof(AgentMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent)).Visible);
+        }
+
+        [Fact]
+        public void LauncherStartsTheAgentAndTheControlPanel()
+        {
+            MonitorTests.SaveLogin(MonitorTests.User, MonitorTests.Password);
+            Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BeldaRia.ControlPanel.Win.Launcher.exe"));
+            Assert.True(WaitFor("BeldaRia.ControlPanel.Agent.Exe"));
+            Assert.True(WaitFor("BeldaRia.ControlPanel.Win.Exe"));
+        }
+    }
+}
