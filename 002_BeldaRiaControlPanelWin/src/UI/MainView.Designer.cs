@@ -32,13 +32,16 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.splitDocuments = new System.Windows.Forms.SplitContainer();
             this.tabDocuments = new System.Windows.Forms.TabControl();
             this.menuStrip.SuspendLayout();
+            this.splitMain.Panel2.SuspendLayout();
+            this.splitMain.SuspendLayout();
+            this.splitDocuments.Panel1.SuspendLayout();
+            this.splitDocuments.SuspendLayout();
+            this.SuspendLayout();
             // 
             // menuStrip
             // 
             this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.fileToolStripMenuItem, this.settingsToolStripMenuItem, this.helpToolStripMenuItem });
             this.menuStrip.Name = "menuStrip";
-            this.menuStrip.ResumeLayout(false);
-            this.menuStrip.PerformLayout();
             // 
             // fileToolStripMenuItem
             // 
@@ -103,26 +106,19 @@ namespace BeldaRia.ControlPanel.Win.UI
             // 
             // splitMain
             // 
-            this.splitMain.Panel2.SuspendLayout();
-            this.splitMain.SuspendLayout();
             this.splitMain.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitMain.Name = "splitMain";
             this.splitMain.Panel2.Controls.Add(this.splitDocuments);
             this.splitMain.Size = new System.Drawing.Size(1100, 696);
             this.splitMain.SplitterDistance = 260;
-            this.splitMain.Panel2.ResumeLayout(false);
-            this.splitMain.ResumeLayout(false);
             // 
             // splitDocuments
             // 
-            this.splitDocuments.Panel1.SuspendLayout();
-            this.splitDocuments.SuspendLayout();
             this.splitDocuments.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitDocuments.Name = "splitDocuments";
             this.splitDocuments.Panel1.Controls.Add(this.tabDocuments);
             this.splitDocuments.Size = new System.Drawing.Size(796, 696);
             this.splitDocuments.SplitterDistance = 560;
-            this.splitDocuments.Panel1.ResumeLayout(false);
             // 
             // tabDocuments
             // 
@@ -132,7 +128,6 @@ namespace BeldaRia.ControlPanel.Win.UI
             // 
             // MainView
             // 
-            this.SuspendLayout();
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1100, 720);
@@ -143,6 +138,11 @@ namespace BeldaRia.ControlPanel.Win.UI
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "BeldaRia Control Panel";
             this.Load += new System.EventHandler(this.MainView_Load);
+            this.menuStrip.ResumeLayout(false);
+            this.menuStrip.PerformLayout();
+            this.splitMain.Panel2.ResumeLayout(false);
+            this.splitMain.ResumeLayout(false);
+            this.splitDocuments.Panel1.ResumeLayout(false);
             this.splitDocuments.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
