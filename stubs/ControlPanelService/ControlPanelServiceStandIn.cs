@@ -3,7 +3,8 @@
 // accounts/<user>.xml with each user's account graph, counters.xml, plans.xml, updates/<component>/
 // <version>.zip, outbox/ for e-mails, logs/). Metrics, instance counts and rule history are kept
 // through the Model's MetricsContext storage classes in Azurite. ProcessMetrics aggregates each
-// enabled role's aggregated metrics and evaluates its rules.
+// enabled role's aggregated metrics and evaluates its rules, keeping the account's scaling lag and
+// writing the e-mail of a matched rule into outbox/.
 // Usage: mono ControlPanelServiceStandIn.exe http://127.0.0.1:10020/ControlPanelRepository datafolder
 using System;
 using System.Collections.Generic;
