@@ -5,6 +5,8 @@
 set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+# The "net" command of the service control manager stand-in, which the tray agent runs.
+export PATH="$PWD/stubs/ServiceControl:$PATH"
 dotnet build BeldaRia.sln -nologo -v q -clp:ErrorsOnly
 stubs/hosts.sh start
 if [ -z "$DISPLAY" ]; then

@@ -4,6 +4,8 @@
 set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+# The "net" command of the service control manager stand-in, which the tray agent runs.
+export PATH="$PWD/stubs/ServiceControl:$PATH"
 
 if ! command -v mono-service >/dev/null || ! command -v mcs >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null || ! command -v openssl >/dev/null; then
     apt-get update -qq

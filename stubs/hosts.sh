@@ -2,8 +2,9 @@
 # Starts (or stops) the hosts the programs talk to, all on loopback, with the sample data (copied
 # into .hosts/ on each start): Azurite for Azure Storage, the Service Management stand-in on
 # port 10010 and the control panel service stand-in on port 10020. It also puts the sample
-# management certificate into Mono's store. The stand-ins must be built first
-# (dotnet build BeldaRia.sln). Usage: stubs/hosts.sh start|stop
+# management certificate into Mono's store and registers the monitor service with the service
+# control manager stand-in. The stand-ins must be built first (dotnet build BeldaRia.sln).
+# Usage: stubs/hosts.sh start|stop
 set -e
 trap 'echo "hosts: \"$BASH_COMMAND\" failed (line $LINENO); logs in .hosts/" >&2' ERR
 here="$(cd "$(dirname "$0")" && pwd)"
@@ -49,6 +50,12 @@ case "$1" in
         echo $! > "$state/azurite.pid"
         wait_port 10000; wait_port 10001; wait_port 10002
         "$here/Certificate/certificate.sh"
+        # The monitor service in the service control manager stand-in's list, as MonitorServiceInstaller
+        # registers it (automatic), run by mono-service from bin/.
+        bin="$(cd "$here/../bin" && pwd)"
+        IMAGE_PATH="mono-service -d:$bin -l:/tmp/beldaria-monitor.lock $bin/BeldaRia.Monitor.exe" csharp -e '
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\BeldaRia Monitor Service")) {
+                key.SetValue("ImagePath", Environment.GetEnvironmentVariable("IMAGE_PATH")); key.SetValue("Start", 2); }'
         cp "$here/data/ServiceManagement.xml" "$state/ServiceManagement.xml"
         mono "$here/../bin/ServiceManagementStandIn.exe" http://127.0.0.1:10010/ "$state/ServiceManagement.xml" > "$state/servicemanagement.log" 2>&1 &
         echo $! > "$state/servicemanagement.pid"

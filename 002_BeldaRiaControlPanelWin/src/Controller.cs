@@ -396,9 +396,11 @@ namespace BeldaRia.ControlPanel.Win
 
             if(makeCert.ExitCode == 0)
             {
-                // The serial is returned in hex: a serial of 1234 comes back as "4D2". A non-zero
+                // The serial is returned in hex in whole bytes, as the certificate's SerialNumber
+                // shows it and the store finds it: a serial of 1234 comes back as "04D2". A non-zero
                 // exit code gives an empty string, not an exception.
-                return iSerialNumber.ToString("X");
+                string hex = iSerialNumber.ToString("X");
+                return hex.Length % 2 == 0 ? hex : "0" + hex;
             }
 
             return string.Empty;

@@ -233,6 +233,34 @@ namespace BeldaRia.Tests
         }
 
         [Fact]
+        public void CreatedCertificateConnectsToTheSubscription()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "BeldaRiaCertificate.cer");
+            string serial = Controller.CreateCertificate(file);
+            Assert.Equal(serial, new System.Security.Cryptography.X509Certificates.X509Certificate2(file).SerialNumber);
+
+            var context = new BeldaRia.Model.Azure.AzureContext { SubscriptionId = AzureContextTests.SubscriptionId, CertificateSerialNumber = serial };
+            Assert.True(context.IsValid);
+            Assert.Contains(MetricsTests.StorageName, context.GetStorageAccountList());
+        }
+
+        [Fact]
+        public void SystemSettingsStartAndStopTheMonitorServiceAndSetItsStartupType()
+        {
+            Controller.SetStatusBeldaRiaMonitor("Manual");
+            Assert.Equal("Manual", Controller.GetBeldaRiaMonitorStartupType());
+            Controller.SetStatusBeldaRiaMonitor("Automatic");
+            Assert.Equal("Auto", Controller.GetBeldaRiaMonitorStartupType());
+
+            Controller.StartBeldaRiaMonitor();
+            Assert.Equal("Running", Controller.GetBeldaRiaMonitorStatus());
+            Controller.RestartBeldaRiaMonitor();
+            Assert.Equal("Running", Controller.GetBeldaRiaMonitorStatus());
+            Controller.StopBeldaRiaMonitor();
+            Assert.Equal("Stopped", Controller.GetBeldaRiaMonitorStatus());
+        }
+
+        [Fact]
         public void SystemLogShowsTheEntriesOfTheLogFile()
         {
             var hierarchy = (log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository();

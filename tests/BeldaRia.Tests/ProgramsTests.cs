@@ -38,15 +38,34 @@ namespace BeldaRia.Tests
         public void Dispose()
         {
             System.Threading.Thread.Sleep(500);
-            foreach (int pid in Running("BeldaRia.ControlPanel."))
+            foreach (int pid in Running("BeldaRia.ControlPanel.").Concat(Running("BeldaRia.Monitor.exe")))
             {
                 try { Process.GetProcessById(pid).Kill(); } catch (Exception) { }
             }
         }
 
+        private static ToolStripMenuItem Item(AgentMain agent, string menu)
+        {
+            return (ToolStripMenuItem)typeof(AgentMain).GetField(menu, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent);
+        }
+
         private static void Click(AgentMain agent, string menu)
         {
-            ((ToolStripMenuItem)typeof(AgentMain).GetField(menu, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent)).PerformClick();
+            Item(agent, menu).PerformClick();
+        }
+
+        /// <summary>
+        /// Polls the service's state as the agent's timer does, until the menu item is enabled.
+        /// </summary>
+        private static bool PollUntilEnabled(AgentMain agent, string menu)
+        {
+            for (int i = 0; i < 120; i++)
+            {
+                typeof(AgentMain).GetMethod("GetServiceStatus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(agent, null);
+                if (Item(agent, menu).Enabled) return true;
+                System.Threading.Thread.Sleep(250);
+            }
+            return false;
         }
 
         [Fact]
@@ -59,6 +78,21 @@ namespace BeldaRia.Tests
 
             Click(agent, "menuExit");
             Assert.False(((NotifyIcon)typeof(AgentMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent)).Visible);
+        }
+
+        [Fact]
+        public void AgentStartsAndStopsTheMonitorServiceThroughNet()
+        {
+            var agent = new AgentMain();
+            Assert.True(PollUntilEnabled(agent, "menuStartService"));
+            Click(agent, "menuStartService");
+            Assert.True(PollUntilEnabled(agent, "menuStopService"));
+            Assert.True(Running("BeldaRia.Monitor.exe").Any());
+
+            Click(agent, "menuStopService");
+            Assert.True(PollUntilEnabled(agent, "menuStartService"));
+            Assert.False(Running("BeldaRia.Monitor.exe").Any());
+            Click(agent, "menuExit");
         }
 
         [Fact]

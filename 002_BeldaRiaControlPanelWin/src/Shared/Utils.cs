@@ -32,8 +32,7 @@ namespace BeldaRia.ControlPanel.Win.Shared
                 ManagementObjectCollection queryCollection = searcher.Get();
                 foreach (ManagementObject service in queryCollection)
                 {
-                    ManagementBaseObject inParams = service.GetMethodParameters("ChangeStartMode");
-                    return inParams["startmode"].ToString();
+                    return service["StartMode"].ToString();
                 }
             }
             catch (Exception) { }
