@@ -232,16 +232,40 @@ namespace BeldaRia.Tests
             Assert.Contains(chart.Counts, c => c.Key == @"beldaria-web\Production\WebRole" && c.Value == 2);
         }
 
+        /// <summary>
+        /// A certificate made by Create, then picked with Browse on the connection page (a timer on
+        /// this thread answers the modal dialog as the user would), keeps the page's storage account.
+        /// </summary>
         [Fact]
-        public void CreatedCertificateConnectsToTheSubscription()
+        public void CreatedCertificateConnectsAndIsPickedOnTheConnectionPage()
         {
             string file = Path.Combine(Path.GetTempPath(), "BeldaRiaCertificate.cer");
             string serial = Controller.CreateCertificate(file);
             Assert.Equal(serial, new System.Security.Cryptography.X509Certificates.X509Certificate2(file).SerialNumber);
+            Assert.True(new BeldaRia.Model.Azure.AzureContext { SubscriptionId = AzureContextTests.SubscriptionId, CertificateSerialNumber = serial }.IsValid);
 
-            var context = new BeldaRia.Model.Azure.AzureContext { SubscriptionId = AzureContextTests.SubscriptionId, CertificateSerialNumber = serial };
-            Assert.True(context.IsValid);
-            Assert.Contains(MetricsTests.StorageName, context.GetStorageAccountList());
+            var model = new SettingsWizardModel();
+            model.Import(new Account { SubscriptionId = AzureContextTests.SubscriptionId, CertificateSerialNumber = AzureContextTests.CertificateSerial, StorageName = MetricsTests.StorageName });
+            var page = new SettingsConnectionDefinition();
+            new Form { Controls = { page } }.Show();
+            page.Populate(model);
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                // The dialog is answered once its list is up and holds the selection; until then the
+                // next tick tries again.
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "Pick Certificate");
+                var list = dialog == null ? null : dialog.Controls.OfType<ListView>().Single();
+                if (list == null || !list.IsHandleCreated) return;
+                list.Items.Cast<ListViewItem>().Single(item => item.SubItems[1].Text == serial).Selected = true;
+                if (list.SelectedItems.Count != 1) return;
+                timer.Stop();
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            timer.Start();
+            typeof(SettingsConnectionDefinition).GetMethod("browseButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
+            Assert.Equal(serial, model.CertificateSerialNumber);
+            Assert.Equal(MetricsTests.StorageName, model.StorageAccountName);
         }
 
         [Fact]

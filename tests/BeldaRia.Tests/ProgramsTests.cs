@@ -55,6 +55,16 @@ namespace BeldaRia.Tests
         }
 
         /// <summary>
+        /// Exit calls Application.Exit, whose quit message, under Mono, would end the next modal
+        /// dialog shown on this thread (by a later test); it is taken off the queue here.
+        /// </summary>
+        private static void Exit(AgentMain agent)
+        {
+            Click(agent, "menuExit");
+            Application.DoEvents();
+        }
+
+        /// <summary>
         /// Polls the service's state as the agent's timer does, until the menu item is enabled.
         /// </summary>
         private static bool PollUntilEnabled(AgentMain agent, string menu)
@@ -76,7 +86,7 @@ namespace BeldaRia.Tests
             Click(agent, "menuControlPanel");
             Assert.True(WaitFor("BeldaRia.ControlPanel.Win.Launcher.exe"));
 
-            Click(agent, "menuExit");
+            Exit(agent);
             Assert.False(((NotifyIcon)typeof(AgentMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent)).Visible);
         }
 
@@ -92,7 +102,7 @@ namespace BeldaRia.Tests
             Click(agent, "menuStopService");
             Assert.True(PollUntilEnabled(agent, "menuStartService"));
             Assert.False(Running("BeldaRia.Monitor.exe").Any());
-            Click(agent, "menuExit");
+            Exit(agent);
         }
 
         [Fact]

@@ -22,14 +22,14 @@ namespace BeldaRia.Model.Local
 		public AccountUser AccountUser { get; set; }
 
 		/// <summary>
-		/// Each read opens a new read-only handle on the local machine store. The caller owns it
-		/// and must close it.
+		/// Each read opens a new read-only handle on the local machine's personal store, the one
+		/// AzureContext looks in. The caller owns it and must close it.
 		/// </summary>
 		public X509Store CertificateStore
 		{
 			get
 			{
-				X509Store store = new X509Store(StoreLocation.LocalMachine);
+				X509Store store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
 				store.Open(OpenFlags.ReadOnly);
 				return (store);
 			}

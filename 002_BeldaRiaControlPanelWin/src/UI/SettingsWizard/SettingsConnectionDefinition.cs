@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using BeldaRia.ControlPanel.Win.UI.WizardCore;
 using BeldaRia.Model.Azure;
@@ -170,7 +171,8 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
 
                 if (Model.IsValid)
                 {
-                    storageServiceBindingSource.DataSource = azureContext.GetStorageAccountList();
+                    // The list shows and selects the accounts by ServiceName, as the combo box is bound.
+                    storageServiceBindingSource.DataSource = azureContext.GetStorageAccountList().Select(name => new StorageService { ServiceName = name }).ToList();
                 }
                 else
                 {
