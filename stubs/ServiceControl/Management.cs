@@ -35,7 +35,6 @@ namespace System.Management
         internal ManagementObject(string name, RegistryKey key)
         {
             this.name = name;
-            this["Name"] = name;
             this["StartMode"] = startModes[(int)key.GetValue("Start", 4)];
         }
 

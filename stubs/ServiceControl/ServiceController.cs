@@ -45,12 +45,19 @@ namespace System.ServiceProcess
         }
 
         /// <summary>
+        /// The lock file named by ImagePath's -l: option, in which mono-service keeps its process id.
+        /// </summary>
+        string LockFile
+        {
+            get { return Regex.Match(ImagePath, @"-l:(\S+)").Groups[1].Value; }
+        }
+
+        /// <summary>
         /// The id of the service's live process, or null.
         /// </summary>
         string ProcessId()
         {
-            var lockFile = Regex.Match(ImagePath, @"-l:(\S+)");
-            string pid = lockFile.Success && File.Exists(lockFile.Groups[1].Value) ? File.ReadAllText(lockFile.Groups[1].Value).Trim() : "";
+            string pid = File.Exists(LockFile) ? File.ReadAllText(LockFile).Trim() : "";
             return pid != "" && Directory.Exists("/proc/" + pid) ? pid : null;
         }
 
@@ -82,6 +89,9 @@ namespace System.ServiceProcess
                 if ((int)key.GetValue("Start", 4) == 4) throw new InvalidOperationException("Cannot start service " + name + " on computer '.': the service is disabled.");
             }
             if (ProcessId() != null) throw new InvalidOperationException("An instance of the service " + name + " is already running.");
+            // A process that was killed before it could clean up leaves its lock file, and
+            // mono-service refuses to start while one exists.
+            File.Delete(LockFile);
             Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec " + imagePath.Replace("\"", "\\\"") + "\"") { UseShellExecute = false }).WaitForExit();
         }
 
