@@ -170,9 +170,9 @@ namespace BeldaRia.Model
                             }
                             else
                             {
-                                // PerformanceCounterInstanceName keeps its earlier value here; it
-                                // is not cleared.
+                                // A path without an instance clears the earlier instance.
                                 PerformanceCounterCategoryName = lefts.Substring(1);
+                                PerformanceCounterInstanceName = null;
                             }
                         }
 

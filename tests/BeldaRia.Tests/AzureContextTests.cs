@@ -69,6 +69,13 @@ namespace BeldaRia.Tests
             Assert.False(new AzureContext { SubscriptionId = Guid.NewGuid().ToString(), CertificateSerialNumber = CertificateSerial }.IsValid);
             Assert.False(new AzureContext { SubscriptionId = SubscriptionId, CertificateSerialNumber = "0BADC0DE" }.IsValid);
             Assert.False(new AzureContext { SubscriptionId = SubscriptionId }.IsValid);
+
+            // A certificate that only the current user's store holds is found there.
+            var makecert = System.Diagnostics.Process.Start(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "makecert.exe"),
+                "-r -n \"CN=BeldaRia User Certificate\" -sr CurrentUser -ss My -# 199350786 " + System.IO.Path.Combine(System.IO.Path.GetTempPath(), "BeldaRiaUser.cer"));
+            makecert.WaitForExit();
+            Assert.Equal(0, makecert.ExitCode);
+            Assert.True(new AzureContext { SubscriptionId = SubscriptionId, CertificateSerialNumber = "0BE1DA02" }.IsValid);
         }
 
         [Fact]
@@ -130,6 +137,10 @@ namespace BeldaRia.Tests
             Instance("WebRole", "WebRole_IN_1").SetCurrentConfiguration(config);
             Context().AzureSync(user);
             Assert.Equal("Instances that are tracking this metric are not tracking it at the same polling frequency", cpu.ErrorDisplay);
+
+            // A role that the deployment lacks has nothing to sync.
+            Context().AzureSync(oldRole);
+            Assert.False(oldRole.IsAzureConnected);
         }
 
         [Fact]
@@ -160,6 +171,11 @@ namespace BeldaRia.Tests
             System.Threading.Thread.Sleep(1100);
             context.AzurePushMetrics(user, 120);
             Assert.Equal(changed, context.GetLastManagementChangeDate(user));
+            // An enabled role with no configuration blobs leaves the others' date.
+            var worker = user.Account.HostedServices[0].HostedServiceDeployments[0].Roles.Single(r => r.Name == "WorkerRole");
+            worker.Enabled = true;
+            Assert.Equal(changed, context.GetLastManagementChangeDate(user));
+            worker.Enabled = false;
 
             user.Account.KeepCountersInSync = false;
             Instance("WebRole", "WebRole_IN_1").SetCurrentConfiguration(stale);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BeldaRia.Model;
 using BeldaRia.Model.Local;
 using BeldaRia.Model.Logging;
 using log4net.Appender;
@@ -27,6 +28,42 @@ namespace BeldaRia.Tests
             new ModelProvider().Save(saved);
             Assert.Null(new ModelProvider().Load().Password);
             Assert.Equal("s3cret!", new ModelProvider().Load(true).Password);
+
+            // A copy carries no user name; it is saved as an empty one.
+            new ModelProvider().Save(saved.Clone());
+            Assert.Equal("", new ModelProvider().Load().Username);
+        }
+
+        private class ListAppender : LogAppender
+        {
+            internal readonly System.Collections.Concurrent.ConcurrentQueue<Log> Logs = new System.Collections.Concurrent.ConcurrentQueue<Log>();
+
+            protected override void WriteLog(Log log)
+            {
+                Logs.Enqueue(log);
+            }
+        }
+
+        [Fact]
+        public void EntriesLoggedAtOnceKeepTheirOwnContext()
+        {
+            var appender = new ListAppender();
+            var hierarchy = (Hierarchy)log4net.LogManager.GetRepository();
+            hierarchy.Root.AddAppender(appender);
+            hierarchy.Configured = true;
+            try
+            {
+                System.Threading.Tasks.Task.WaitAll(new[] { "first", "second" }.Select(name => System.Threading.Tasks.Task.Run(() =>
+                {
+                    for (int i = 0; i < 1000; i++) Logger.Instance.WriteInformation<LocalAndLoggingTests>(name, new { Thread = name });
+                })).ToArray());
+                Assert.Equal(2000, appender.Logs.Count);
+                Assert.All(appender.Logs, log => Assert.Contains(">" + log.Message + "<", log.EventData));
+            }
+            finally
+            {
+                hierarchy.Root.RemoveAppender(appender);
+            }
         }
 
         [Fact]

@@ -188,7 +188,6 @@ namespace BeldaRia.Tests
             Assert.Equal("% Processor Time", metric.PerformanceCounterName);
             Assert.Equal(@"\Processor(_Total)\% Processor Time", metric.Name);
 
-            metric.PerformanceCounterInstanceName = null;
             metric.Name = @"\Memory\Available MBytes";
             Assert.Equal(@"\Memory\Available MBytes", metric.Name);
             metric.Name = "no path";

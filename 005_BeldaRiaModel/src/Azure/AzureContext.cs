@@ -82,8 +82,8 @@ namespace BeldaRia.Model.Azure
                     X509Certificate2 cert = FindCert(store, CertificateSerialNumber);
                     if (cert == null)
                     {
-                        //if not found there look for it again in LocalMachine store
-                        store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+                        //if not found there look for it in the CurrentUser store
+                        store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
                         store.Open(OpenFlags.ReadOnly);
                         cert = FindCert(store, CertificateSerialNumber);
                     }
@@ -353,7 +353,7 @@ namespace BeldaRia.Model.Azure
                                 if (roleFolder != null)
                                 {
                                     //get the max modified date of all the items in that folder
-                                    DateTime largest = roleFolder.ListBlobs().Max(n => (n is CloudBlob) ? ((CloudBlob)n).Properties.LastModifiedUtc : DateTime.MinValue);
+                                    DateTime largest = roleFolder.ListBlobs().Select(n => (n is CloudBlob) ? ((CloudBlob)n).Properties.LastModifiedUtc : DateTime.MinValue).DefaultIfEmpty(DateTime.MinValue).Max();
 
                                     //compare where this role's modified date is larger then whatever is the current to set the largest date
                                     largestTicks = Math.Max(largestTicks, largest.Ticks);
@@ -425,11 +425,11 @@ namespace BeldaRia.Model.Azure
         {
             IServiceManagement azure = GetContext();
             // The local deployment name is lowercased to pass as the slot; if no role matches by
-            // name, azureRole is null.
+            // name, azureRole is null and there is nothing to sync.
             Deployment azureDeployment = azure.GetDeploymentBySlot(this.SubscriptionId, role.HostedServiceDeployment.HostedService.Name, role.HostedServiceDeployment.Name.ToLower());
             BeldaRia.WindowsAzure.ServiceManagement.Role azureRole = azureDeployment.RoleList.Where(n => n.RoleName == role.Name).FirstOrDefault();
 
-            AzureSync(azureDeployment.PrivateID, azureRole, role);
+            if (azureRole != null) AzureSync(azureDeployment.PrivateID, azureRole, role);
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace BeldaRia.Model.Local {
         /// is stored only in encrypted form.
         /// </summary>
         public void Save(AccountEx accountEx){
-	        Microsoft.Win32.Registry.SetValue(RegistryKey, "Username", accountEx.Username);
+	        Microsoft.Win32.Registry.SetValue(RegistryKey, "Username", accountEx.Username ?? string.Empty);
             Microsoft.Win32.Registry.SetValue(RegistryKey, "RememberLogin", accountEx.RememberLogin.ToString());
 	        Microsoft.Win32.Registry.SetValue(RegistryKey, "Password", PasswordEncryption.EncryptString(accountEx.Password));
 	        Microsoft.Win32.Registry.SetValue(RegistryKey, "DisableErrorReporting", accountEx.DisableErrorReporting.ToString());

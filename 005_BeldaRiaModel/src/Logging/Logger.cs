@@ -28,7 +28,11 @@ namespace BeldaRia.Model.Logging
 			get { return _instance; }
 		}
 
-		internal Dictionary<string, object> Context { get; private set; }
+		// One per thread, like ThreadContext: the appenders read it on the thread that logs.
+		[ThreadStatic]
+		private static Dictionary<string, object> _context;
+
+		internal Dictionary<string, object> Context { get { return _context; } private set { _context = value; } }
 
 		private ILog GetLogger<T>(object context = null)
 		{
