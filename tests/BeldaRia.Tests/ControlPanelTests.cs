@@ -86,6 +86,14 @@ namespace BeldaRia.Tests
             Assert.Equal("BatchRole", role.Name);
             Assert.Equal("Average60CPUTime > 70", role.Rules.Single().Formula);
             Assert.Same(role.ManagedMetrics.Single(), role.RoleMetrics.Single().ManagedMetric);
+
+            // The low CPU rule alone brings the aggregated metric its formula names.
+            model = new ServiceWizardModel { AzureService = model.AzureService };
+            model.Rules.Single(r => r.Rule.Name == "LowCPU").Selected = true;
+            role = model.GetNewService().HostedServiceDeployments.Single(d => d.Name == "Production").Roles.Single();
+            Assert.Equal("Average60CPUTime < 50", role.Rules.Single().Formula);
+            Assert.Equal("Average60CPUTime", role.RoleMetrics.Single().Name);
+            Assert.Same(role.ManagedMetrics.Single(), role.RoleMetrics.Single().ManagedMetric);
         }
 
         [Fact]
@@ -170,6 +178,11 @@ namespace BeldaRia.Tests
             Assert.Contains(Directory.GetFiles(outbox).Select(File.ReadAllText), m => m.Contains("Subject: Scaling") && m.Contains("Works for us"));
         }
 
+        private static void Handle(Control control, string handler, EventArgs e)
+        {
+            control.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { control, e });
+        }
+
         [Fact]
         public void RuleDialogWritesTheRule()
         {
@@ -184,7 +197,18 @@ namespace BeldaRia.Tests
             Assert.NotEqual(DialogResult.OK, view.DialogResult);
 
             view.Controls.Find("textName", true)[0].Text = "HighCPU";
-            view.Controls.Find("textFormula", true)[0].Text = "Average60CPUTime > 70";
+            // Typed into the formula box: a space opens the list, "av" picks Average60CPUTime,
+            // Backspace takes the "v" back and Return puts the name in place of the "a".
+            var formula = (Intellisense)view.Controls.Find("textFormula", true)[0];
+            formula.Text = "CurrentInstanceCount < 4 and > 70";
+            formula.SelectionStart = 28;
+            Handle(formula, "Intellisense_PreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Space));
+            foreach (var key in new[] { Keys.Space, Keys.A, Keys.V, Keys.Back, Keys.Return })
+            {
+                Handle(formula, "lbIntelli_KeyPress", new KeyPressEventArgs(key == Keys.Back ? '\b' : key == Keys.Return ? '\r' : char.ToLower((char)key)));
+                Handle(formula, "lbIntelli_KeyUp", new KeyEventArgs(key));
+                if (key == Keys.Back) Assert.Equal("CurrentInstanceCount < 4 and a > 70", formula.Text);
+            }
             ((CheckBox)view.Controls.Find("checkScale", true)[0]).Checked = true;
             ((ComboBox)view.Controls.Find("comboScaleType", true)[0]).SelectedItem = InstanceScaleType.List.First(t => t.InstanceScale == InstanceScaleType.EnumInstanceScaleType.IncreaseCount);
             ((NumericUpDown)view.Controls.Find("numericScaleValue", true)[0]).Value = 2;
@@ -193,7 +217,7 @@ namespace BeldaRia.Tests
             view.Close();
             Assert.Equal(DialogResult.OK, view.DialogResult);
             Assert.Equal("HighCPU", rule.Name);
-            Assert.Equal("Average60CPUTime > 70", rule.Formula);
+            Assert.Equal("CurrentInstanceCount < 4 and Average60CPUTime > 70", rule.Formula);
             Assert.True(rule.ScaleActionEnabled);
             Assert.Equal(InstanceScaleType.EnumInstanceScaleType.IncreaseCount, rule.ScaleActionType);
             Assert.Equal(2, rule.ScaleActionValue);

@@ -87,7 +87,7 @@ public partial class ExplorerView : BaseView
         {
             if (e.Node != null && e.Node.ContextMenuStrip != null)
             {
-                e.Node.ContextMenuStrip.Show(e.Location);
+                e.Node.ContextMenuStrip.Show(treeView, e.Location);
             }
         }
     }
@@ -332,7 +332,7 @@ public partial class ExplorerView : BaseView
         // "Roles".
         if (node != null)
         {
-            AddRole(node, role, false);
+            AddRole(node, role, show);
         }
 
     }

@@ -203,7 +203,10 @@ namespace BeldaRia.ControlPanel.Win.UI
         private void UpdateItem(TreeNode node)
         {
             var item = node.Tag as ManagedMetric;
-            node.Text = item.Name + "  ";
+            if (!string.IsNullOrEmpty(item.ErrorDisplay))
+                node.Text = string.Format("{0} [{1}]", item.Name, item.ErrorDisplay);
+            else
+                node.Text = item.Name + "  ";
         }
 
         private void EditItem(TreeNode node)
@@ -228,6 +231,7 @@ namespace BeldaRia.ControlPanel.Win.UI
                     form.ManagedMetrics = Context.ManagedMetrics.ToList();
                     form.Populate();
                     result = form.ShowDialog();
+                    form.Dispose();
                     break;
 
                 case ManagedMetric.EnumMetricType.QueueLength:
@@ -237,6 +241,7 @@ namespace BeldaRia.ControlPanel.Win.UI
                     form2.ManagedMetrics = Context.ManagedMetrics.ToList();
                     form2.Populate();
                     result = form2.ShowDialog();
+                    form2.Dispose();
                     break;
             }
 
@@ -306,6 +311,7 @@ namespace BeldaRia.ControlPanel.Win.UI
                         Context.ManagedMetrics.Add(metric);
                         AddItem(parent, metric, true);
                     }
+                    form.Dispose();
                 }
             }
             finally
@@ -331,6 +337,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             {
                 components.Dispose();
             }
+            Controller.OnAzureSyncCompleted -= new EventHandler(Controller_OnAzureSyncCompleted);
             base.Dispose(disposing);
         }
         #endregion

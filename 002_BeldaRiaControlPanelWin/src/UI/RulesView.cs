@@ -131,6 +131,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             ruleView.TimeZoneName = Context.HostedServiceDeployment.HostedService.Account.TimeZoneName;
             ruleView.Populate();
             ruleView.ShowDialog();
+            ruleView.Dispose();
             if (ruleView.DialogResult == DialogResult.OK)
             {
                 // This returns the same instance that was passed in, now holding the dialog's

@@ -69,15 +69,16 @@ namespace BeldaRia.ControlPanel.Win.UI.Controls
             }
 
             //Handle pushing the choice into the textbox
-            if (e.KeyCode == Keys.Back)
+            if (e.KeyCode == Keys.Back && SelectionStart > 0)
             {
-                this.Text.Remove(SelectionStart - 1, 1);
+                this.Select(SelectionStart - 1, 1);
+                this.SelectedText = "";
             }
             if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Tab)
             {
-                // Text from just after the space that opened the list is replaced by the chosen
-                // name.
-                this.Select(CurrentTagStart + 1, SelectionStart);
+                // Text from just after the space that opened the list up to the caret is replaced
+                // by the chosen name.
+                this.Select(CurrentTagStart + 1, SelectionStart - CurrentTagStart - 1);
                 this.SelectedText = lbIntelli.SelectedItem.ToString();
                 lbIntelli.Hide();
             }
@@ -89,16 +90,18 @@ namespace BeldaRia.ControlPanel.Win.UI.Controls
         }
 
         /// <summary>
-        /// Characters typed while the list has focus are still written into the text.
+        /// Characters typed while the list has focus are still written into the text; Backspace is
+        /// handled in lbIntelli_KeyUp.
         /// </summary>
         private void lbIntelli_KeyPress(object sender, KeyPressEventArgs e)
         {
-            this.SelectedText = e.KeyChar.ToString();
+            if (e.KeyChar != '\b')
+                this.SelectedText = e.KeyChar.ToString();
         }
 
         private void lbIntelli_MouseClick(object sender, MouseEventArgs e)
         {
-            this.Select(CurrentTagStart + 1, SelectionStart);
+            this.Select(CurrentTagStart + 1, SelectionStart - CurrentTagStart - 1);
             this.SelectedText = lbIntelli.SelectedItem.ToString();
             lbIntelli.Hide();
             this.Focus();

@@ -86,7 +86,7 @@ namespace BeldaRia.ControlPanel.Win.UI.ServiceWizard
                                 rrm.ManagedMetric = role.ManagedMetrics.Where(n => n.Name == rm.ManagedMetric.Name).FirstOrDefault();
                                 if (rrm.ManagedMetric != null)
                                 {
-                                    rrm.ManagedMetricID = rrm.ManagedMetricID;
+                                    rrm.ManagedMetricID = rrm.ManagedMetric.ManagedMetricID;
                                 }
                             }
                         }
@@ -164,9 +164,10 @@ namespace BeldaRia.ControlPanel.Win.UI.ServiceWizard
                     mRule2.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.DecreaseCount;
                     mRule2.Rule.ScaleActionValue = 1;
                     mRule2.Rule.EmailActionEnabled = true;
-                    // Reuses the same counter1 instance as HighCPU, so both rules refer to one
-                    // counter.
+                    // Reuses the same counter1 and dataPoint1 instances as HighCPU, so both rules
+                    // refer to one counter and one aggregated metric.
                     mRule2.ManagedMetrics.Add(counter1);
+                    mRule2.Metrics.Add(dataPoint1);
                     _rules.Add(mRule2);
                 }
                 return _rules;

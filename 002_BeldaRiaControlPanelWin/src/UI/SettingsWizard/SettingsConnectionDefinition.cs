@@ -59,6 +59,9 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
                 Model.CertificateSerialNumber = x509Certificate2.SerialNumber;
                 // Pushes the new model value to the disabled certificate textbox.
                 settingsWizardModelBindingSource.ResetBindings(false);
+                // Another certificate invalidates the earlier Connect, as a changed subscription ID does.
+                Model.IsValid = false;
+                OnDataChanged(this, null);
             }
         }
 
@@ -82,6 +85,8 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
                     {
                         Model.CertificateSerialNumber = thumbPrint;
                         settingsWizardModelBindingSource.ResetBindings(false);
+                        Model.IsValid = false;
+                        OnDataChanged(this, null);
 
                         MessageBox.Show(
                             "Certificate has been created.\nPlease upload it to your Windows Azure account",
