@@ -310,8 +310,8 @@ namespace BeldaRia.Monitor.Sub
 
             foreach (HostedService service in State.CurrentAccountUser.Account.HostedServices.Where(n => n.Enabled))
             {
-                // Deployments without a cloud deployment are skipped here, but GetClientMetrics
-                // and ExecuteActions do not filter on it.
+                // Deployments without a cloud deployment are skipped here and in GetClientMetrics,
+                // but ExecuteActions does not filter on it.
                 foreach (HostedServiceDeployment deployment in service.HostedServiceDeployments.Where(n => n.Enabled && null != n.AzureDeployment))
                 {
                     deploymentContext.Add(new DeploymentHistorySerializable(deployment.AzureDeployment,deployment));
@@ -384,18 +384,24 @@ namespace BeldaRia.Monitor.Sub
                     {
                         ILocalCounterInfo localCounterInfo = calculatedMetric;
 
-                        var counterRef = new PerformanceCounter(
+                        using (var counterRef = new PerformanceCounter(
                             localCounterInfo.GetLocalCategoryName(),
                             localCounterInfo.GetLocalCounterName(),
                             localCounterInfo.GetLocalInstanceName(),
-                            false);
-
-                        // The calculated value is truncated toward zero by the cast to long.
-                        counterRef.RawValue = (long)calculatedMetric.CalculatedValue;
+                            false))
+                        {
+                            // The calculated value is truncated toward zero by the cast to long.
+                            counterRef.RawValue = (long)calculatedMetric.CalculatedValue;
+                        }
                     }
                     catch (DivideByZeroException)
                     {
                         //ignore
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // A counter or instance that cannot be opened leaves this metric out of
+                        // Perfmon; the pass goes on to its scale actions.
                     }
                 }
             }
@@ -413,7 +419,7 @@ namespace BeldaRia.Monitor.Sub
 
             foreach (HostedService service in State.CurrentAccountUser.Account.HostedServices.Where(n => n.Enabled))
             {
-                foreach (HostedServiceDeployment deployment in service.HostedServiceDeployments.Where(n => n.Enabled))
+                foreach (HostedServiceDeployment deployment in service.HostedServiceDeployments.Where(n => n.Enabled && null != n.AzureDeployment))
                 {
                     foreach (Role role in deployment.Roles.Where(n => n.Enabled))
                     {

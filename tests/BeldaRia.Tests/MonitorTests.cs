@@ -84,7 +84,16 @@ namespace BeldaRia.Tests
         public void PassScalesTheRoleWhoseRuleFires()
         {
             SaveLogin(User, Password);
-            EditAccount(u => u.Account.ScaleToScaleLag = 0);
+            // Beside it, an enabled staging slot that Azure does not have.
+            EditAccount(u =>
+            {
+                u.Account.ScaleToScaleLag = 0;
+                var staging = u.Account.HostedServices[0].HostedServiceDeployments[1];
+                staging.Enabled = true;
+                var role = staging.CreateRole("WebRole");
+                role.Enabled = true;
+                role.CreateManagedMetric().Name = AzureContextTests.Cpu;
+            });
             MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 80);
             MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_1", AzureContextTests.Cpu, 90);
             try
@@ -105,7 +114,12 @@ namespace BeldaRia.Tests
             finally
             {
                 RestoreWebInstances();
-                EditAccount(u => u.Account.ScaleToScaleLag = 10);
+                EditAccount(u =>
+                {
+                    u.Account.ScaleToScaleLag = 10;
+                    u.Account.HostedServices[0].HostedServiceDeployments[1].Enabled = false;
+                    u.Account.HostedServices[0].HostedServiceDeployments[1].Roles.Single().Delete();
+                });
             }
         }
 
