@@ -90,7 +90,9 @@ namespace BeldaRia.ControlPanel.Agent
             refreshTimer.AutoReset = true;
             refreshTimer.Interval = 5000;
             // The timer raises Elapsed through the menu strip, so GetServiceStatus runs on the UI
-            // thread, where the icon, balloon and menu items can be changed.
+            // thread, where the icon, balloon and menu items can be changed. The strip's handle is
+            // made now, since without one the timer would raise Elapsed on a pool thread.
+            IntPtr handle = contextMenuStrip.Handle;
             refreshTimer.SynchronizingObject = contextMenuStrip;
             refreshTimer.Start();
         }
@@ -161,7 +163,8 @@ namespace BeldaRia.ControlPanel.Agent
                             menuStopService.Enabled = false;
                             break;
                     }
-                    if (before != beldaRiaMonitor.Status)
+                    // A state shown as unknown after a failed poll is replaced as well.
+                    if (before != beldaRiaMonitor.Status || notifyIcon.Text == "BeldaRia Monitor Service State Unknown")
                     {
                         notifyIcon.Text = string.Format("{0} {1}", "BeldaRia Monitor Service", beldaRiaMonitor.Status);
                         notifyIcon.ShowBalloonTip(1000, string.Empty, notifyIcon.Text, ToolTipIcon.None);
@@ -208,7 +211,14 @@ namespace BeldaRia.ControlPanel.Agent
                 // UseShellExecute with the "runas" verb asks for elevation, which "net stop"
                 // needs. Process.Start returns at once, and the new state appears on a later poll.
                 psi.Verb = "runas";
-                Process.Start(psi);
+                try
+                {
+                    Process.Start(psi);
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    // The elevation prompt was declined; the service stays as it is.
+                }
             }
 
         }
@@ -220,7 +230,14 @@ namespace BeldaRia.ControlPanel.Agent
                 var psi = new ProcessStartInfo("net", string.Format("start \"{0}\"", "BeldaRia Monitor Service"));
                 psi.UseShellExecute = true;
                 psi.Verb = "runas";
-                Process.Start(psi);
+                try
+                {
+                    Process.Start(psi);
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    // The elevation prompt was declined; the service stays as it is.
+                }
             }
 
         }
@@ -267,6 +284,8 @@ namespace BeldaRia.ControlPanel.Agent
                 string controlPanel = Path.Combine(Application.StartupPath, "BeldaRia.ControlPanel.Win.Launcher.exe");
                 Process.Start(controlPanel);
             }
+            foreach (var process in processes)
+                process.Dispose();
         }
     }   
 }

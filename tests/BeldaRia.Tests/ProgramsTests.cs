@@ -95,6 +95,19 @@ namespace BeldaRia.Tests
         {
             var agent = new AgentMain();
             Assert.True(PollUntilEnabled(agent, "menuStartService"));
+            // Without net at hand (as when the elevation prompt is declined) nothing starts.
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", "/usr/bin:/bin");
+            try
+            {
+                Click(agent, "menuStartService");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+            Assert.True(PollUntilEnabled(agent, "menuStartService"));
+            Assert.False(Running("BeldaRia.Monitor.exe").Any());
             Click(agent, "menuStartService");
             Assert.True(PollUntilEnabled(agent, "menuStopService"));
             Assert.True(Running("BeldaRia.Monitor.exe").Any());
