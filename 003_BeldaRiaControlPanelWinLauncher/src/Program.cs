@@ -36,11 +36,13 @@ namespace BeldaRia.ControlPanel.Win.Launcher
                 if (!string.IsNullOrEmpty(folder))
                 {
                     check = true;
+                    // The window is made first: it installs the UI thread's synchronization
+                    // context, which the worker takes for its progress.
+                    view = new MainView();
                     // Must start before Application.Run blocks; the folder is passed on as
                     // e.Argument.
                     bgWorker.RunWorkerAsync(folder);
 
-                    view = new MainView();
                     Application.Run(view);
                 }
 
@@ -58,7 +60,7 @@ namespace BeldaRia.ControlPanel.Win.Launcher
 
         private static void BackgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            // ReportProgress from DoWork is raised on the UI thread that created the worker, so
+            // ReportProgress from DoWork is raised on the UI thread, inside its message loop, so
             // StartPrograms and Application.Exit run there and end the message loop started for
             // the update window.
             if (e.ProgressPercentage == 100)
@@ -71,9 +73,17 @@ namespace BeldaRia.ControlPanel.Win.Launcher
 
         private static void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            UpdateService.DownloadUpdates(e.Argument.ToString(), "BeldaRia.ControlPanel.Win", false);
-            BackgroundWorker worker = sender as BackgroundWorker;
-            worker.ReportProgress(100);
+            try
+            {
+                UpdateService.DownloadUpdates(e.Argument.ToString(), "BeldaRia.ControlPanel.Win", false);
+            }
+            finally
+            {
+                // Reported after a failed download as well, so the window closes and the
+                // programs start as they are installed.
+                BackgroundWorker worker = sender as BackgroundWorker;
+                worker.ReportProgress(100);
+            }
         }
 
         private static void StartPrograms()

@@ -125,6 +125,22 @@ namespace BeldaRia.Tests
             Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BeldaRia.ControlPanel.Win.Launcher.exe"));
             Assert.True(WaitFor("BeldaRia.ControlPanel.Agent.Exe"));
             Assert.True(WaitFor("BeldaRia.ControlPanel.Win.Exe"));
+            Dispose();
+
+            // An update that cannot be installed (a broken archive) closes its window and starts them too.
+            string folder = Path.Combine(MonitorTests.HostsFolder, "ControlPanel", "updates", "BeldaRia.ControlPanel.Win.Exe");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "99.0.0.0.zip"), "not an archive");
+            try
+            {
+                var launcher = Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BeldaRia.ControlPanel.Win.Launcher.exe"));
+                Assert.True(WaitFor("BeldaRia.ControlPanel.Win.Exe"));
+                Assert.True(launcher.WaitForExit(10000));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
