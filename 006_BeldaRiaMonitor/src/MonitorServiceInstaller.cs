@@ -27,8 +27,10 @@ namespace BeldaRia.Monitor
         /// </summary>
         void MonitorServiceInstaller_Committed(object sender, InstallEventArgs e)
         {
-            ServiceController controller = new ServiceController(serviceInstaller.ServiceName);
-            controller.Start();
+            using (ServiceController controller = new ServiceController(serviceInstaller.ServiceName))
+            {
+                controller.Start();
+            }
         }
         protected override void Dispose(bool disposing)
         {

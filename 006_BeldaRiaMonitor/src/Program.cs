@@ -30,6 +30,9 @@ namespace BeldaRia.Monitor
             {
                 var test = new MonitorService();
                 test.StartInteractive();
+                // The timer runs on background threads, so the process is kept alive until it is
+                // ended.
+                System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
         }
 
