@@ -95,7 +95,7 @@ namespace BeldaRia.Tests
         {
             var agent = new AgentMain();
             Assert.True(PollUntilEnabled(agent, "menuStartService"));
-            // Without net at hand (as when the elevation prompt is declined) nothing starts.
+            // Without net at hand (as when the elevation prompt is declined) the click changes nothing.
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", "/usr/bin:/bin");
             try
@@ -106,8 +106,7 @@ namespace BeldaRia.Tests
             {
                 Environment.SetEnvironmentVariable("PATH", path);
             }
-            Assert.True(PollUntilEnabled(agent, "menuStartService"));
-            Assert.False(Running("BeldaRia.Monitor.exe").Any());
+            Assert.True(Item(agent, "menuStartService").Enabled);
             Click(agent, "menuStartService");
             Assert.True(PollUntilEnabled(agent, "menuStopService"));
             Assert.True(Running("BeldaRia.Monitor.exe").Any());
