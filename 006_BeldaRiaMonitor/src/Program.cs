@@ -1,10 +1,7 @@
 using System;
 using System.Diagnostics;
-using System.IO;
-using System.Runtime.Serialization;
 using System.ServiceProcess;
 using System.Reflection;
-using System.Xml;
 using Microsoft.Win32;
 using BeldaRia.Model;
 using BeldaRia.Model.Logging;
@@ -124,20 +121,16 @@ namespace BeldaRia.Monitor
                     ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
                 };
                 // A fresh domain each cycle shares the service's base directory and config file.
-                // The cycle runs inside it and it is unloaded afterwards, so what it loads is
-                // released and an updated BeldaRia.Monitor.Sub takes effect on the next cycle.
+                // It is unloaded afterwards, so what it loads is released.
                 newDomain = AppDomain.CreateDomain("BeldaRiaMonitorSub", null, domainSetup);
-                var cycle = (MonitorCycle)newDomain.CreateInstanceAndUnwrap(typeof(MonitorCycle).Assembly.FullName, typeof(MonitorCycle).FullName);
+                Assembly subdom = newDomain.Load("BeldaRia.Monitor.Sub");
                 // The state returned by Start is passed back on the next cycle. It is null on the
-                // first cycle, and a failed call keeps the state as far as it got.
-                try
-                {
-                    cycle.Start(_state as string);
-                }
-                finally
-                {
-                    _state = cycle.State;
-                }
+                // first cycle, and a failed call keeps the previous value.
+                _state = UpdateService.CallFunctionInAssembly(
+                    subdom,
+                    "BeldaRia.Monitor.Sub.MonitorServiceFunctions",
+                    "Start",
+                    new object[] { _state });
             }
             catch (Exception ex) { Logger.Instance.WriteError<MonitorService>(ex.Message, ex); }
             finally
@@ -151,42 +144,6 @@ namespace BeldaRia.Monitor
         public object GetCommonContext()
         {
             return new { version = Assembly.GetExecutingAssembly().GetName().Version };
-        }
-    }
-
-    /// <summary>
-    /// Made inside the cycle's domain, where it loads BeldaRia.Monitor.Sub and calls Start. The
-    /// state between cycles crosses the domains as the XML of its data contract.
-    /// </summary>
-    public class MonitorCycle : MarshalByRefObject
-    {
-        public string State { get; private set; }
-
-        public void Start(string state)
-        {
-            State = state;
-            Assembly subdom = Assembly.Load("BeldaRia.Monitor.Sub");
-            var serializer = new DataContractSerializer(subdom.GetType("BeldaRia.Monitor.Sub.Models.RunningState"));
-            object current = state == null ? null : serializer.ReadObject(XmlReader.Create(new StringReader(state)));
-            try
-            {
-                current = UpdateService.CallFunctionInAssembly(
-                    subdom,
-                    "BeldaRia.Monitor.Sub.MonitorServiceFunctions",
-                    "Start",
-                    new object[] { current });
-            }
-            finally
-            {
-                // Start changes the state it is given, so a failed call keeps those changes.
-                State = null;
-                if (current != null)
-                {
-                    var text = new StringWriter();
-                    using (var writer = XmlWriter.Create(text)) serializer.WriteObject(writer, current);
-                    State = text.ToString();
-                }
-            }
         }
     }
 }

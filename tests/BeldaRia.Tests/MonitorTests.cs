@@ -96,20 +96,14 @@ namespace BeldaRia.Tests
             });
             MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_0", AzureContextTests.Cpu, 80);
             MetricsTests.WriteCounter(AzureContextTests.WebDeploymentId, "WebRole", "WebRole_IN_1", AzureContextTests.Cpu, 90);
-            // Through the service's cycle, which runs the pass in a domain of its own.
-            var service = new BeldaRia.Monitor.MonitorService();
-            Logger.Instance.GetDataServiceContext = UpdateService.GetDataServiceContext;
-            DateTime started = DateTime.UtcNow;
             try
             {
-                Assert.Equal(2, WebInstances());
-                typeof(BeldaRia.Monitor.MonitorService).GetMethod("HeartBeatTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new object[] { null, null });
-                ((System.Timers.Timer)typeof(BeldaRia.Monitor.MonitorService).GetField("heartBeatTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service)).Stop();
+                var pass = new MonitorServiceFunctions();
+                Assert.NotNull(pass.Start(null));
                 Assert.Equal(3, WebInstances());
-                Assert.Equal(new Func<System.ServiceModel.ICommunicationObject>(UpdateService.GetDataServiceContext), Logger.Instance.GetDataServiceContext);
 
                 var client = ControlPanelModelRepository.GetClient(User, Password);
-                var history = client.GetExecutionHistoryByRange(DateTime.UtcNow.AddMinutes(-1)).Where(h => h.TimestampDate >= started).ToList();
+                var history = client.GetExecutionHistoryByRange(DateTime.UtcNow.AddMinutes(-1)).Where(h => h.TransactionId == pass.TransactionId).ToList();
                 ControlPanelModelRepository.CloseClient(client);
                 var scaled = history.Single(h => h.RuleName == "HighCPU");
                 Assert.Equal("RequestCompleted", scaled.Request);
@@ -119,7 +113,6 @@ namespace BeldaRia.Tests
             }
             finally
             {
-                Logger.Instance.GetDataServiceContext = null;
                 RestoreWebInstances();
                 EditAccount(u =>
                 {

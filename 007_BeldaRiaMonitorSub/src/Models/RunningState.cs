@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Serialization;
 namespace BeldaRia.Monitor.Sub.Models
 {
     using Model;
@@ -8,18 +7,13 @@ namespace BeldaRia.Monitor.Sub.Models
 
     /// <summary>
     /// Carries what one monitoring pass hands to the next; Start replaces the held state with the
-    /// value it is given each pass. The monitor keeps it between passes as its data contract;
-    /// LocalAccountInfo is read anew by each pass.
+    /// value it is given each pass.
     /// </summary>
-    [DataContract]
     public class RunningState
     {
         internal AccountEx LocalAccountInfo { get; set; }
-        [DataMember]
         internal AccountUser CurrentAccountUser { get; set; }
-        [DataMember]
         internal DateTime LastDateTimeProcessed { get; set; }
-        [DataMember]
         internal DateTime LastDateTimeConfigurationChanged { get; set; }
     }
 }
