@@ -57,7 +57,10 @@ namespace System.ServiceProcess
         /// </summary>
         string ProcessId()
         {
-            string pid = File.Exists(LockFile) ? File.ReadAllText(LockFile).Trim() : "";
+            // mono-service removes the file as the service stops, maybe while it is being read.
+            string pid;
+            try { pid = File.ReadAllText(LockFile).Trim(); }
+            catch (FileNotFoundException) { pid = ""; }
             return pid != "" && Directory.Exists("/proc/" + pid) ? pid : null;
         }
 
