@@ -35,7 +35,17 @@ static class MakeCert
             BigInteger serial;
             if (!options.ContainsKey("-#") || !BigInteger.TryParse(options["-#"], out serial) || serial <= 0) throw new ArgumentException("a positive decimal serial number (-#) is needed");
             string length;
-            var key = new RSACryptoServiceProvider(options.TryGetValue("-len", out length) ? int.Parse(length) : 2048);
+            int bits = options.TryGetValue("-len", out length) ? int.Parse(length) : 2048;
+            // Mono's store hands out no private key with a part that starts with a zero byte, so
+            // such a key is made again.
+            RSACryptoServiceProvider key;
+            RSAParameters parts;
+            do
+            {
+                key = new RSACryptoServiceProvider(bits);
+                parts = key.ExportParameters(true);
+            }
+            while (new[] { parts.D, parts.P, parts.Q, parts.DP, parts.DQ, parts.InverseQ }.Any(part => part[0] == 0));
             string hash;
 
             var builder = new X509CertificateBuilder(3)
