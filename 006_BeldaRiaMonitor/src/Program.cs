@@ -121,7 +121,8 @@ namespace BeldaRia.Monitor
                     ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
                 };
                 // A fresh domain each cycle shares the service's base directory and config file.
-                // It is unloaded afterwards, so what it loads is released.
+                // It is unloaded afterwards; the library that Load hands back is loaded into the
+                // service's domain as well, where it stays until the service restarts.
                 newDomain = AppDomain.CreateDomain("BeldaRiaMonitorSub", null, domainSetup);
                 Assembly subdom = newDomain.Load("BeldaRia.Monitor.Sub");
                 // The state returned by Start is passed back on the next cycle. It is null on the
