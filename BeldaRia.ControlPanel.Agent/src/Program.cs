@@ -57,7 +57,6 @@ namespace BeldaRia.ControlPanel.Agent
         }
 
         public AgentMain()
-            : base()
         {
             try
             {
@@ -86,7 +85,7 @@ namespace BeldaRia.ControlPanel.Agent
         private void SetupTimer()
         {
             refreshTimer = new System.Timers.Timer();
-            refreshTimer.Elapsed += new ElapsedEventHandler(mobTimer_Elapsed);
+            refreshTimer.Elapsed += new ElapsedEventHandler(refreshTimer_Elapsed);
             refreshTimer.AutoReset = true;
             refreshTimer.Interval = 5000;
             // The timer raises Elapsed through the menu strip, so GetServiceStatus runs on the UI
@@ -115,18 +114,18 @@ namespace BeldaRia.ControlPanel.Agent
             menuStopService.Click += new System.EventHandler(menuStopService_Click);
             menuStopService.Visible = true;
 
-            ToolStripSeparator menuItem3 = new ToolStripSeparator();
-            ToolStripSeparator menuItem4 = new ToolStripSeparator();
+            ToolStripSeparator serviceSeparator = new ToolStripSeparator();
+            ToolStripSeparator exitSeparator = new ToolStripSeparator();
 
             menuExit = new ToolStripMenuItem("E&xit");
             menuExit.Click += new System.EventHandler(menuExit_Click);
             menuExit.Visible = true;
 
             contextMenuStrip.Items.Add(menuControlPanel);
-            contextMenuStrip.Items.Add(menuItem3);
+            contextMenuStrip.Items.Add(serviceSeparator);
             contextMenuStrip.Items.Add(menuStartService);
             contextMenuStrip.Items.Add(menuStopService);
-            contextMenuStrip.Items.Add(menuItem4);
+            contextMenuStrip.Items.Add(exitSeparator);
             contextMenuStrip.Items.Add(menuExit);
         }
 
@@ -242,7 +241,7 @@ namespace BeldaRia.ControlPanel.Agent
 
         }
 
-        private void mobTimer_Elapsed(object sender, ElapsedEventArgs e)
+        private void refreshTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             GetServiceStatus();
         }
