@@ -21,7 +21,7 @@ namespace BeldaRia.ControlPanel.Win.Launcher
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            bool check = false;
+            bool updating = false;
 
             BackgroundWorker bgWorker = new BackgroundWorker();
             bgWorker.WorkerReportsProgress = true;
@@ -35,7 +35,7 @@ namespace BeldaRia.ControlPanel.Win.Launcher
                 string folder = UpdateService.FindUpdates("BeldaRia.ControlPanel.Win.Exe");
                 if (!string.IsNullOrEmpty(folder))
                 {
-                    check = true;
+                    updating = true;
                     // The window is made first: it installs the UI thread's synchronization
                     // context, which the worker takes for its progress.
                     view = new MainView();
@@ -53,7 +53,7 @@ namespace BeldaRia.ControlPanel.Win.Launcher
                 // Runs only when no update window was shown: no update folder was found, or the
                 // lookup threw before the worker was started. After an update, the worker's
                 // progress handler starts the programs instead.
-                if (!check)
+                if (!updating)
                     StartPrograms();
             }
         }
@@ -91,10 +91,10 @@ namespace BeldaRia.ControlPanel.Win.Launcher
             string path = Path.GetDirectoryName(Application.ExecutablePath);
             try
             {
-                Process[] pname = Process.GetProcessesByName("BeldaRia.ControlPanel.Agent");
+                Process[] agents = Process.GetProcessesByName("BeldaRia.ControlPanel.Agent");
                 // Starts the agent only when no process by that name is running, so it is never
                 // started twice.
-                if (pname.Count() == 0)
+                if (agents.Count() == 0)
                     Process.Start(Path.Combine(path, "BeldaRia.ControlPanel.Agent.Exe"));
             }
             catch { }
