@@ -73,7 +73,7 @@ namespace BeldaRia.Metrics
                 PerformanceCounterMetricBasic entryToRemove = new PerformanceCounterMetricBasic(entry.PartitionKey, entry.RowKey);
                 // The "*" ETag deletes the row whatever its current version, with no concurrency
                 // check.
-                context.AttachTo("WADPerformanceCountersTable", entryToRemove, "*");
+                context.AttachTo(PerformanceCounterMetricDataContext.PerformanceCounterTable, entryToRemove, "*");
                 context.DeleteObject(entryToRemove);
                
             }

@@ -20,8 +20,7 @@ namespace BeldaRia.Metrics
             CloudStorageAccount storageAccount = CloudStorageAccount.Parse(cloudStorageAccountConnectionString);
             // The result is a deferred table query, so storage errors show up when the caller
             // enumerates it, not here.
-            var retValue = LoadAccountMetrics( deploymentId, storageAccount, roleName, collectionBeginDateTime, collectionEndDateTime, metric);               
-            return retValue;
+            return LoadAccountMetrics( deploymentId, storageAccount, roleName, collectionBeginDateTime, collectionEndDateTime, metric);               
 
         }
 
@@ -34,8 +33,7 @@ namespace BeldaRia.Metrics
         {    
             // A new context is built for each call, so nothing is cached between collections.
             PerformanceCounterMetricDataSource metricSource = new PerformanceCounterMetricDataSource(storageAccount);            
-            var metricData = metricSource.GetData(deploymentID, roleName, fromTime, toTime, metric);
-            return metricData; 
+            return metricSource.GetData(deploymentID, roleName, fromTime, toTime, metric);
         }
 
         
