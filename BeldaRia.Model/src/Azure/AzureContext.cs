@@ -215,8 +215,7 @@ namespace BeldaRia.Model.Azure
         {
             // A new channel is created on every call; callers that make several requests reuse one
             // by passing it along.
-            IServiceManagement azure = ServiceManagementHelper.CreateServiceManagementChannel("WindowsAzureEndPoint", this.Certificate);
-            return azure;
+            return ServiceManagementHelper.CreateServiceManagementChannel("WindowsAzureEndPoint", this.Certificate);
         }
 
         /// <summary>
@@ -236,8 +235,7 @@ namespace BeldaRia.Model.Azure
         private CloudStorageAccount GetStorageAccount(string storageAccountName)
         {
             // The second argument selects HTTPS endpoints.
-            CloudStorageAccount account = new CloudStorageAccount(new StorageCredentialsAccountAndKey(storageAccountName, GetStorageKey(storageAccountName)), true);
-            return account;
+            return new CloudStorageAccount(new StorageCredentialsAccountAndKey(storageAccountName, GetStorageKey(storageAccountName)), true);
         }
 
         /// <summary>
@@ -807,12 +805,12 @@ namespace BeldaRia.Model.Azure
                                     if (!(role.ManagedMetrics.Any(n => n.Name == azureCounter.CounterSpecifier)))
                                     {
                                         anyChanges = true;
-                                        System.Collections.Generic.IList<PerformanceCounterConfiguration> colect = config.PerformanceCounters.DataSources;
+                                        IList<PerformanceCounterConfiguration> dataSources = config.PerformanceCounters.DataSources;
                                         // The entry is looked up again in the live list by
                                         // specifier, and the first match is removed, so each pass
                                         // removes one entry.
-                                        PerformanceCounterConfiguration azureCounter1 = colect.Where(n => n.CounterSpecifier == azureCounter.CounterSpecifier).FirstOrDefault();
-                                        config.PerformanceCounters.DataSources.Remove(azureCounter1);
+                                        PerformanceCounterConfiguration liveCounter = dataSources.Where(n => n.CounterSpecifier == azureCounter.CounterSpecifier).FirstOrDefault();
+                                        config.PerformanceCounters.DataSources.Remove(liveCounter);
                                     }
                                 }
                             }

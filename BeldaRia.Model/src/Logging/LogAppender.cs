@@ -25,12 +25,12 @@ namespace BeldaRia.Model.Logging
             {
                 // Context entries named "Username" in any letter case fill the Username column and
                 // are kept out of EventData; the other entries become EventData elements.
-                foreach (var obj in context)
+                foreach (var entry in context)
                 {
-                    if (obj.Key.Equals("Username", StringComparison.OrdinalIgnoreCase))
-                        username = obj.Value.ToString();
+                    if (entry.Key.Equals("Username", StringComparison.OrdinalIgnoreCase))
+                        username = entry.Value.ToString();
                     else
-                        eventData.Add(new LogEventDataXElement(obj.Key, obj.Value));
+                        eventData.Add(new LogEventDataXElement(entry.Key, entry.Value));
                 }
             }
 
@@ -56,28 +56,28 @@ namespace BeldaRia.Model.Logging
     {
         protected override void WriteLog(Log log)
         {
-            ICommunicationObject db = null;
+            ICommunicationObject client = null;
             try
             {
-                db = Logger.Instance.GetDataServiceContext();
+                client = Logger.Instance.GetDataServiceContext();
 
                 // SaveLog is found by name at run time, so the context type must have a public
                 // method with that name that takes one Log; otherwise method is null and Invoke
                 // throws.
-                var method = db.GetType().GetMethod("SaveLog");
-                method.Invoke(db, new object[] { log });
+                var method = client.GetType().GetMethod("SaveLog");
+                method.Invoke(client, new object[] { log });
             }
             finally
             {
-                if (db != null)
+                if (client != null)
                 {
                     // A faulted channel throws from Close, so it is aborted instead; either way it
                     // is then disposed, so each log entry opens and closes its own channel.
-                    if (db.State == CommunicationState.Faulted)
-                        db.Abort();
+                    if (client.State == CommunicationState.Faulted)
+                        client.Abort();
                     else
-                        db.Close();
-                    (db as IDisposable).Dispose();
+                        client.Close();
+                    (client as IDisposable).Dispose();
                 }
             }
         }

@@ -82,8 +82,8 @@ namespace BeldaRia.Model.Logging
 		}
 		public void WriteCritical<T>(object message, Exception ex, object context = null)
 		{
-			var log = GetLogger<T>(context);
-			log.Fatal(message, ex);
+			var logger = GetLogger<T>(context);
+			logger.Fatal(message, ex);
 		}
 
 

@@ -106,10 +106,10 @@ namespace BeldaRia.Model.Metrics
 		{
             // Truncating here as well lets callers pass any time of day and still hit the same
             // daily row. For example, 14:30 and 02:00 on one date give identical keys.
-            DateTime date2 = new DateTime(date.Year, date.Month, date.Day);
+            DateTime day = new DateTime(date.Year, date.Month, date.Day);
             // Tick counts since year 1 all have the same number of digits for modern dates, so the
             // rows sort by date when compared as strings.
-            return AzureUtilities.CleanupKey(date2.Ticks.ToString());
+            return AzureUtilities.CleanupKey(day.Ticks.ToString());
 		}
 
         #region IStorageItem Members
