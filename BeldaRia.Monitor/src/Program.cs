@@ -28,8 +28,8 @@ namespace BeldaRia.Monitor
             }
             else
             {
-                var test = new MonitorService();
-                test.StartInteractive();
+                var service = new MonitorService();
+                service.StartInteractive();
                 // The timer runs on background threads, so the process is kept alive until it is
                 // ended.
                 System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
@@ -73,8 +73,8 @@ namespace BeldaRia.Monitor
                     PerformanceCounterCategory.Delete("BeldaRia");
                 // MonitoringFrequency is in seconds; "120" gives 120000 ms. A non-numeric value
                 // throws and leaves the default.
-                if (Registry.GetValue(RegistryKey, "MonitoringFrequency", 60.ToString()) != null)
-                    heartBeatTimer.Interval = 1000 * int.Parse((string)Registry.GetValue(RegistryKey, "MonitoringFrequency", 60.ToString()));
+                if (Registry.GetValue(RegistryKey, "MonitoringFrequency", "60") != null)
+                    heartBeatTimer.Interval = 1000 * int.Parse((string)Registry.GetValue(RegistryKey, "MonitoringFrequency", "60"));
                 else
                     heartBeatTimer.Interval = 60000;
                 // Keeps the interval between 1 and 50 minutes.
@@ -100,13 +100,13 @@ namespace BeldaRia.Monitor
             try
             {
                 Logger.Instance.WriteVerbose<MonitorService>("BeldaRia.Monitor.Dll update check");
-                String monitorServiceLI = UpdateService.FindUpdates("BeldaRia.Monitor.Dll");
-                Logger.Instance.WriteVerbose<MonitorService>("BeldaRia.Monitor.Dll update url", new { monitorServiceLI });
-                if (!String.IsNullOrEmpty(monitorServiceLI))
+                String updateLocation = UpdateService.FindUpdates("BeldaRia.Monitor.Dll");
+                Logger.Instance.WriteVerbose<MonitorService>("BeldaRia.Monitor.Dll update url", new { updateLocation });
+                if (!String.IsNullOrEmpty(updateLocation))
                 {
-                    Logger.Instance.WriteInformation<MonitorService>("BeldaRia.Monitor.Dll update found", new { monitorServiceLI });
-                    UpdateService.DownloadUpdates(monitorServiceLI, "BeldaRia.Monitor", true);
-                    Logger.Instance.WriteInformation<MonitorService>("BeldaRia.Monitor.Dll update installed", new { monitorServiceLI });
+                    Logger.Instance.WriteInformation<MonitorService>("BeldaRia.Monitor.Dll update found", new { updateLocation });
+                    UpdateService.DownloadUpdates(updateLocation, "BeldaRia.Monitor", true);
+                    Logger.Instance.WriteInformation<MonitorService>("BeldaRia.Monitor.Dll update installed", new { updateLocation });
                 }
             }
             catch (Exception ex) { Logger.Instance.WriteError<MonitorService>(ex.Message, ex); }
@@ -124,11 +124,11 @@ namespace BeldaRia.Monitor
                 // It is unloaded afterwards; the library that Load hands back is loaded into the
                 // service's domain as well, where it stays until the service restarts.
                 newDomain = AppDomain.CreateDomain("BeldaRiaMonitorSub", null, domainSetup);
-                Assembly subdom = newDomain.Load("BeldaRia.Monitor.Sub");
+                Assembly monitorSub = newDomain.Load("BeldaRia.Monitor.Sub");
                 // The state returned by Start is passed back on the next cycle. It is null on the
                 // first cycle, and a failed call keeps the previous value.
                 _state = UpdateService.CallFunctionInAssembly(
-                    subdom,
+                    monitorSub,
                     "BeldaRia.Monitor.Sub.MonitorServiceFunctions",
                     "Start",
                     new object[] { _state });
