@@ -363,11 +363,11 @@ namespace BeldaRia.Monitor.Sub
             {
                 var counters = new CounterCreationDataCollection();
 
-                var counter01 = new CounterCreationData();
-                counter01.CounterName = CounterName;
-                counter01.CounterHelp = "This counter represents values aggregated by BeldaRia based on the rules specified in BeldaRia Control Panel";
-                counter01.CounterType = PerformanceCounterType.NumberOfItems32;
-                counters.Add(counter01);
+                var counter = new CounterCreationData();
+                counter.CounterName = CounterName;
+                counter.CounterHelp = "This counter represents values aggregated by BeldaRia based on the rules specified in BeldaRia Control Panel";
+                counter.CounterType = PerformanceCounterType.NumberOfItems32;
+                counters.Add(counter);
 
                 PerformanceCounterCategory.Create(
                     Category,
@@ -524,7 +524,7 @@ namespace BeldaRia.Monitor.Sub
                                 RuleId = rule.RuleID
                             });
                             // ExecuteScaleAction always returns a history, so this check never
-                            // skips one with the shown code.
+                            // skips one.
                             if (null != ruleExecutionHistory) { history.Add(ruleExecutionHistory); }
                         }
                     }
@@ -629,7 +629,7 @@ namespace BeldaRia.Monitor.Sub
                         rule.Role.Name,
                         history.OriginalInstanceCount,
                         history.TargetInstanceCount);
-                    history.Request = "RequestCompleted";
+                    history.Request = RuleExecutionHistorySerializable.RequestCompleted;
                     Logger.Instance.WriteInformation<MonitorServiceFunctions>("Change Instance Count end", new
                     {
                         TransactionId = TransactionId,
@@ -644,7 +644,7 @@ namespace BeldaRia.Monitor.Sub
                 {
                     // Failure is logged and recorded in the history instead of thrown, so the
                     // remaining rules still run.
-                    history.Request = "RequestError";
+                    history.Request = RuleExecutionHistorySerializable.RequestError;
                     Logger.Instance.WriteCritical<MonitorServiceFunctions>("Change Instance Count error: " + ex.Message, ex, new
                     {
                         TransactionId = TransactionId,
@@ -658,7 +658,7 @@ namespace BeldaRia.Monitor.Sub
             }
             else
             {
-                history.Request = "RequestIgnored";
+                history.Request = RuleExecutionHistorySerializable.RequestIgnored;
             }
 
             return history;
