@@ -245,14 +245,14 @@ namespace BeldaRia.ControlPanel.Win
 
         internal static void ShowMonitorService()
         {
-            SystemWideSettingsView block = new SystemWideSettingsView();
+            SystemWideSettingsView view = new SystemWideSettingsView();
 
             //Make copy of Client Data...
             AccountEx accountCopy = LocalClientData.Clone();
 
-            block.Populate(accountCopy);
-            block.ShowDialog();
-            if (block.DialogResult == DialogResult.OK)
+            view.Populate(accountCopy);
+            view.ShowDialog();
+            if (view.DialogResult == DialogResult.OK)
             {
                 LocalClientData.Import(accountCopy);
                 var provider = new ModelProvider();
@@ -270,7 +270,7 @@ namespace BeldaRia.ControlPanel.Win
             Explorer.Populate();
         }
         
-        internal static void SetStatus(string p)
+        internal static void SetStatus(string status)
         {
         }
 
@@ -436,7 +436,7 @@ namespace BeldaRia.ControlPanel.Win
         /// </summary>
         internal static bool DoLogin()
         {
-            bool flag = false;
+            bool authenticated = false;
 
             WcfProxy.ServiceModelRepository.ControlPanelRepositoryClient client = null;
             try
@@ -450,19 +450,19 @@ namespace BeldaRia.ControlPanel.Win
                     // the service accepts them.
                     provider.Save(LocalClientData);
 
-                    flag = true;
+                    authenticated = true;
                 }
             }
             catch (MessageSecurityException)
             {
-                flag = false;
+                authenticated = false;
             }
             finally
             {
                 ControlPanelModelRepository.CloseClient(client);
             }
 
-            return flag;
+            return authenticated;
         }
 
         /// <summary>
@@ -542,11 +542,11 @@ namespace BeldaRia.ControlPanel.Win
             {
                 splash.SetStatus("Loading local settings...");
 
-                bool flag = false;
+                bool loggedIn = false;
                 // Saved credentials are tried once. After a failed login, useSavedLogin stays
                 // false and the user is prompted on every later pass.
                 bool useSavedLogin = (LocalClientData.RememberLogin && !string.IsNullOrEmpty(LocalClientData.Username) && !string.IsNullOrEmpty(LocalClientData.Password));
-                while (!flag)
+                while (!loggedIn)
                 {
                     if (!useSavedLogin)
                     {
@@ -566,7 +566,7 @@ namespace BeldaRia.ControlPanel.Win
 
                     if (DoLogin())
                     {
-                        flag = true;
+                        loggedIn = true;
                     }
                     else
                     {
@@ -579,8 +579,7 @@ namespace BeldaRia.ControlPanel.Win
 
                 try
                 {
-                    bool isValid = DefaultAzureContext.IsValid;
-                    if (!isValid)
+                    if (!DefaultAzureContext.IsValid)
                     {
                         throw new ApplicationException("Connection to Azure is not valid");
                     }
@@ -667,7 +666,7 @@ namespace BeldaRia.ControlPanel.Win
         }
 
 
-        internal static void AciveDocumentChanged()
+        internal static void ActiveDocumentChanged()
         {
             // Raised with the main screen as sender; the other events are raised with null sender
             // and arguments.

@@ -55,7 +55,7 @@ public partial class ExplorerView : BaseView
         }
     }
 
-    void DeploymentAddRuleMenuItem_Click(object sender, EventArgs e)
+    void DeploymentAddRoleMenuItem_Click(object sender, EventArgs e)
     {
         if (treeView.SelectedNode != null)
         {
@@ -211,23 +211,23 @@ public partial class ExplorerView : BaseView
         }
 
         //add node, allow recursion in case we want to build partial tree in future
-        var svc = NodeModel.Create(NodeModel.EnumNodeModel.HostedService, service, parent);
-        svc.ContextMenuStrip = menuService;
+        var serviceNode = NodeModel.Create(NodeModel.EnumNodeModel.HostedService, service, parent);
+        serviceNode.ContextMenuStrip = menuService;
         // A disabled service gets no deployment nodes. An enabled one always gets both Production
         // and Staging.
         if(service.Enabled)
         {
-            svc.ToolTipText = string.Format("{0} is tracked by BeldaRia", service.Name);
-            this.PopulateDeployment(svc, service, HostedServiceDeployment.EnumDeploymentType.Production);
-            this.PopulateDeployment(svc, service, HostedServiceDeployment.EnumDeploymentType.Staging);
+            serviceNode.ToolTipText = string.Format("{0} is tracked by BeldaRia", service.Name);
+            this.PopulateDeployment(serviceNode, service, HostedServiceDeployment.EnumDeploymentType.Production);
+            this.PopulateDeployment(serviceNode, service, HostedServiceDeployment.EnumDeploymentType.Staging);
         }
         else
         {
-            svc.ToolTipText = string.Format("{0} is not tracked by BeldaRia", service.Name);
+            serviceNode.ToolTipText = string.Format("{0} is not tracked by BeldaRia", service.Name);
         }
-        svc.ExpandAll();
+        serviceNode.ExpandAll();
 
-        return svc;
+        return serviceNode;
     }
 
 
@@ -257,27 +257,27 @@ public partial class ExplorerView : BaseView
         }
 
         //add node, allow recursion in case we want to build partial tree in future
-        var dep = NodeModel.Create(NodeModel.EnumNodeModel.Deployment, deployment, parent);
-        dep.ContextMenuStrip = menuDeployment;
+        var deploymentNode = NodeModel.Create(NodeModel.EnumNodeModel.Deployment, deployment, parent);
+        deploymentNode.ContextMenuStrip = menuDeployment;
 
         if (deployment.Enabled)
         {
-            dep.ToolTipText = string.Format("{0} is tracked by BeldaRia", deployment.Name);
+            deploymentNode.ToolTipText = string.Format("{0} is tracked by BeldaRia", deployment.Name);
             // get roles in deployment
             var roles = deployment.Roles.ToArray();
             foreach (var role in roles)
             {
-                PopulateRole(dep, role);
+                PopulateRole(deploymentNode, role);
             }
         }
         else
         {
-            dep.ToolTipText = string.Format("{0} is not tracked by BeldaRia", deployment.Name);
+            deploymentNode.ToolTipText = string.Format("{0} is not tracked by BeldaRia", deployment.Name);
         }
 
-        dep.ExpandAll();
+        deploymentNode.ExpandAll();
 
-        return dep;
+        return deploymentNode;
 
     }
 
@@ -308,9 +308,9 @@ public partial class ExplorerView : BaseView
             child.ToolTipText = string.Format("{0} is tracked by BeldaRia", role.Name);
 
             // All three child nodes carry the same role; only their kind tells them apart.
-            var managedmetrics = NodeModel.Create(NodeModel.EnumNodeModel.MetricManagement, role, child);
-            var metrics = NodeModel.Create(NodeModel.EnumNodeModel.RoleMetrics, role, child);
-            var rules = NodeModel.Create(NodeModel.EnumNodeModel.RoleRuleList, role, child);
+            NodeModel.Create(NodeModel.EnumNodeModel.MetricManagement, role, child);
+            NodeModel.Create(NodeModel.EnumNodeModel.RoleMetrics, role, child);
+            NodeModel.Create(NodeModel.EnumNodeModel.RoleRuleList, role, child);
         }
         else
         {
@@ -398,12 +398,11 @@ public partial class ExplorerView : BaseView
         var services = account.HostedServices.ToArray();
 
         // serivces node
-        var svcbase = NodeModel.Create(NodeModel.EnumNodeModel.HostedServiceList, null, treeView);
+        var servicesNode = NodeModel.Create(NodeModel.EnumNodeModel.HostedServiceList, null, treeView);
 
-        var svcs = services.OrderBy(n => n.Name);
-        foreach (var svc in svcs)
+        foreach (var service in services.OrderBy(n => n.Name))
         {
-            PopulateService(svcbase, svc);
+            PopulateService(servicesNode, service);
         }
 
         // The tree is cleared and rebuilt in full, so any selection is lost.

@@ -65,7 +65,7 @@ namespace BeldaRia.ControlPanel.Win.UI
             T view = (T)page.Tag;
             view.Populate();
             tabDocuments.SelectedTab = page;
-            Controller.AciveDocumentChanged();
+            Controller.ActiveDocumentChanged();
             return view;
         }
 
@@ -127,7 +127,7 @@ namespace BeldaRia.ControlPanel.Win.UI
 
         private void tabDocuments_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Controller.AciveDocumentChanged();
+            Controller.ActiveDocumentChanged();
         }
 
         private void saveToolStripMenuItem_Click(object sender, EventArgs e)

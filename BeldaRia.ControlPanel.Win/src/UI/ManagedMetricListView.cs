@@ -225,23 +225,23 @@ namespace BeldaRia.ControlPanel.Win.UI
             {
                 case ManagedMetric.EnumMetricType.PerformanceCounter:
 
-                    var form = new ManagedMetricView();
-                    form.Context = working;
+                    var counterView = new ManagedMetricView();
+                    counterView.Context = working;
                     // The form gets a snapshot list, not the role's collection.
-                    form.ManagedMetrics = Context.ManagedMetrics.ToList();
-                    form.Populate();
-                    result = form.ShowDialog();
-                    form.Dispose();
+                    counterView.ManagedMetrics = Context.ManagedMetrics.ToList();
+                    counterView.Populate();
+                    result = counterView.ShowDialog();
+                    counterView.Dispose();
                     break;
 
                 case ManagedMetric.EnumMetricType.QueueLength:
 
-                    var form2 = new MetricQueueView();
-                    form2.Context = working;
-                    form2.ManagedMetrics = Context.ManagedMetrics.ToList();
-                    form2.Populate();
-                    result = form2.ShowDialog();
-                    form2.Dispose();
+                    var queueView = new MetricQueueView();
+                    queueView.Context = working;
+                    queueView.ManagedMetrics = Context.ManagedMetrics.ToList();
+                    queueView.Populate();
+                    result = queueView.ShowDialog();
+                    queueView.Dispose();
                     break;
             }
 

@@ -31,7 +31,7 @@ namespace BeldaRia.ControlPanel.Win.UI.Controls
 
         private void lbIntelli_KeyUp(object sender, KeyEventArgs e)
         {
-            object matchedObj = new object();
+            object matchedItem = new object();
 
             //Figure out what to select
             if (e.KeyCode != Keys.Space &&
@@ -47,14 +47,14 @@ namespace BeldaRia.ControlPanel.Win.UI.Controls
                 intellisenseBuffer += e.KeyCode;
                 foreach (var item in lbIntelli.Items)
                 {
-                    string itemStr = item.ToString();
-                    if (itemStr == "") continue;
+                    string itemText = item.ToString();
+                    if (itemText == "") continue;
                     // Case-insensitive prefix test; the first match in list order is the one
                     // selected.
-                    matches = itemStr.StartsWith(intellisenseBuffer, true, null);
+                    matches = itemText.StartsWith(intellisenseBuffer, true, null);
                     if (matches)
                     {
-                        matchedObj = item;
+                        matchedItem = item;
                         break;
                     }
                 }
@@ -65,7 +65,7 @@ namespace BeldaRia.ControlPanel.Win.UI.Controls
                     intellisenseBuffer = "";
                     lbIntelli.Hide();
                 }
-                lbIntelli.SelectedItem = matchedObj;
+                lbIntelli.SelectedItem = matchedItem;
             }
 
             //Handle pushing the choice into the textbox

@@ -131,44 +131,44 @@ namespace BeldaRia.ControlPanel.Win.UI.ServiceWizard
                 {
                     _rules = new List<ServiceWizardRuleModel>();
 
-                    ServiceWizardRuleModel mRule1 = new ServiceWizardRuleModel();
-                    mRule1.Rule.Description = "Average CPU Time is above 70% for the last 60 minutes";
-                    mRule1.Rule.Formula = "Average60CPUTime > 70";
-                    mRule1.Rule.Name = "HighCPU";
-                    mRule1.Rule.ScaleActionEnabled = true;
-                    mRule1.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.IncreaseCount;
-                    mRule1.Rule.ScaleActionValue = 1;
-                    mRule1.Rule.EmailActionEnabled = false;
-                    var counter1 = new Model.ManagedMetric()
+                    ServiceWizardRuleModel highCpuRule = new ServiceWizardRuleModel();
+                    highCpuRule.Rule.Description = "Average CPU Time is above 70% for the last 60 minutes";
+                    highCpuRule.Rule.Formula = "Average60CPUTime > 70";
+                    highCpuRule.Rule.Name = "HighCPU";
+                    highCpuRule.Rule.ScaleActionEnabled = true;
+                    highCpuRule.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.IncreaseCount;
+                    highCpuRule.Rule.ScaleActionValue = 1;
+                    highCpuRule.Rule.EmailActionEnabled = false;
+                    var cpuCounter = new Model.ManagedMetric()
                     {
                         PerformanceCounterCategoryName = "Processor",
                         PerformanceCounterInstanceName = "_Total",
                         PerformanceCounterName = "% Processor Time",
                         SamplingFrequency = 60
                     };
-                    mRule1.ManagedMetrics.Add(counter1);
-                    var dataPoint1 = new Model.RoleMetric();
-                    dataPoint1.Name = "Average60CPUTime";
-                    dataPoint1.ManagedMetric = counter1;
-                    dataPoint1.TimePeriod = 60;
-                    dataPoint1.CalculationType = Model.CalculationType.EnumCalculationType.Average;
-                    dataPoint1.PerfmonOutput = true;
-                    mRule1.Metrics.Add(dataPoint1); 
-                    _rules.Add(mRule1);
+                    highCpuRule.ManagedMetrics.Add(cpuCounter);
+                    var averageCpu = new Model.RoleMetric();
+                    averageCpu.Name = "Average60CPUTime";
+                    averageCpu.ManagedMetric = cpuCounter;
+                    averageCpu.TimePeriod = 60;
+                    averageCpu.CalculationType = Model.CalculationType.EnumCalculationType.Average;
+                    averageCpu.PerfmonOutput = true;
+                    highCpuRule.Metrics.Add(averageCpu); 
+                    _rules.Add(highCpuRule);
 
-                    ServiceWizardRuleModel mRule2 = new ServiceWizardRuleModel();
-                    mRule2.Rule.Description = "Average CPU Time is below 50% for the last 60 minutes";
-                    mRule2.Rule.Formula = "Average60CPUTime < 50";
-                    mRule2.Rule.Name = "LowCPU";
-                    mRule2.Rule.ScaleActionEnabled = true;
-                    mRule2.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.DecreaseCount;
-                    mRule2.Rule.ScaleActionValue = 1;
-                    mRule2.Rule.EmailActionEnabled = true;
-                    // Reuses the same counter1 and dataPoint1 instances as HighCPU, so both rules
+                    ServiceWizardRuleModel lowCpuRule = new ServiceWizardRuleModel();
+                    lowCpuRule.Rule.Description = "Average CPU Time is below 50% for the last 60 minutes";
+                    lowCpuRule.Rule.Formula = "Average60CPUTime < 50";
+                    lowCpuRule.Rule.Name = "LowCPU";
+                    lowCpuRule.Rule.ScaleActionEnabled = true;
+                    lowCpuRule.Rule.ScaleActionType = Model.InstanceScaleType.EnumInstanceScaleType.DecreaseCount;
+                    lowCpuRule.Rule.ScaleActionValue = 1;
+                    lowCpuRule.Rule.EmailActionEnabled = true;
+                    // Reuses the same cpuCounter and averageCpu instances as HighCPU, so both rules
                     // refer to one counter and one aggregated metric.
-                    mRule2.ManagedMetrics.Add(counter1);
-                    mRule2.Metrics.Add(dataPoint1);
-                    _rules.Add(mRule2);
+                    lowCpuRule.ManagedMetrics.Add(cpuCounter);
+                    lowCpuRule.Metrics.Add(averageCpu);
+                    _rules.Add(lowCpuRule);
                 }
                 return _rules;
             }
