@@ -45,18 +45,18 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
         private void browseButton_Click(object sender, EventArgs e)
         {
 
-            var x509Certificate2 = Controller.PickCertificate();
-            if (x509Certificate2 != null)
+            var certificate = Controller.PickCertificate();
+            if (certificate != null)
             {
                 // A certificate without a private key is rejected before the model is touched.
-                if (!x509Certificate2.HasPrivateKey)
+                if (!certificate.HasPrivateKey)
                 {
                     MessageBox.Show(@"Certificate must have private key",
                                     "Error",
                                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                Model.CertificateSerialNumber = x509Certificate2.SerialNumber;
+                Model.CertificateSerialNumber = certificate.SerialNumber;
                 // Pushes the new model value to the disabled certificate textbox.
                 settingsWizardModelBindingSource.ResetBindings(false);
                 // Another certificate invalidates the earlier Connect, as a changed subscription ID does.
