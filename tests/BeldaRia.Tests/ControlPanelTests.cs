@@ -290,6 +290,28 @@ namespace BeldaRia.Tests
             typeof(SettingsConnectionDefinition).GetMethod("browseButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
             Assert.Equal(serial, model.CertificateSerialNumber);
             Assert.Equal(MetricsTests.StorageName, model.StorageAccountName);
+
+            // With the account's counters table there, Next moves on with no question box; a box
+            // that comes up is answered No, which keeps the page.
+            MetricsTests.Storage().CreateCloudTableClient().GetTableReference("WADPerformanceCountersTable").CreateIfNotExists();
+            var question = new Timer { Interval = 200 };
+            question.Tick += (sender, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "Confirmation");
+                if (box != null) box.DialogResult = DialogResult.No;
+            };
+            question.Start();
+            bool movedNext = false;
+            page.MovedNext += (sender, e) => movedNext = true;
+            try
+            {
+                page.Next();
+            }
+            finally
+            {
+                question.Stop();
+            }
+            Assert.True(movedNext);
         }
 
         [Fact]

@@ -230,7 +230,7 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
                 Application.DoEvents();
                 // Declining the prompt throws, so base.Next is skipped. The finally restores the
                 // cursor either way.
-                if (ValidateStorageAccount(comboBoxStorageAccounts.SelectedItem.ToString()))
+                if (ValidateStorageAccount(comboBoxStorageAccounts.SelectedValue.ToString()))
                 {
                     base.Next();
                 }
@@ -252,7 +252,7 @@ namespace BeldaRia.ControlPanel.Win.UI.SettingsWizard
             {
                 Cursor = Cursors.WaitCursor;
                 Application.DoEvents();
-                if (ValidateStorageAccount(comboBoxStorageAccounts.SelectedItem.ToString()))
+                if (ValidateStorageAccount(comboBoxStorageAccounts.SelectedValue.ToString()))
                 {
                     base.Finish();
                 }
