@@ -205,6 +205,15 @@ namespace BeldaRia.Tests
             Handle(formula, "Intellisense_PreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Space));
             foreach (var key in new[] { Keys.Space, Keys.A, Keys.V, Keys.Back, Keys.Return })
             {
+                if (key == Keys.Return)
+                {
+                    // Return reaches the dialog's key handling first, as the message loop sends it
+                    // (WM_KEYDOWN); the dialog leaves it to the list.
+                    var list = formula.Controls.Find("lbIntelli", true)[0];
+                    var keyDown = Message.Create(list.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
+                    Assert.False(list.PreProcessMessage(ref keyDown));
+                    Assert.NotEqual(DialogResult.OK, view.DialogResult);
+                }
                 Handle(formula, "lbIntelli_KeyPress", new KeyPressEventArgs(key == Keys.Back ? '\b' : key == Keys.Return ? '\r' : char.ToLower((char)key)));
                 Handle(formula, "lbIntelli_KeyUp", new KeyEventArgs(key));
                 if (key == Keys.Back) Assert.Equal("CurrentInstanceCount < 4 and a > 70", formula.Text);

@@ -190,7 +190,6 @@ namespace BeldaRia.ControlPanel.Win.UI
             // 
             // RuleView
             // 
-            this.AcceptButton = this.buttonOK;
             this.CancelButton = this.buttonCancel;
             this.ClientSize = new System.Drawing.Size(560, 440);
             this.Controls.Add(this.layout);
